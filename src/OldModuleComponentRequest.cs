@@ -1,0 +1,24 @@
+using System.Collections.Generic;
+
+namespace VLabPlatform
+{
+    public class OldModuleComponentRequest : OldModuleRequest
+    {
+        /// <summary>
+        /// Codes are comma-joined, e.g. {"a","b"} gives "a,b".
+        /// </summary>
+        public OldModuleComponentRequest(IVLabPlatContext context, ICollection<string> componentIds, int timeOut, int priority): base(context, timeOut, priority)
+        {
+            AddParam("max_player_version", context.Config.PlayerVersion);
+            AddParam("codes", StringHelper.ConnectObjects(componentIds, ","));
+        }
+
+        /// <summary>
+        /// Builds the component reply from the raw status and text.
+        /// </summary>
+        public override AbstractModuleResponse ParseResponse(bool respStatus, string respText)
+        {
+            return new OldModuleComponentResponse(context, respStatus, respText);
+        }
+    }
+}
