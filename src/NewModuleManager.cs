@@ -613,6 +613,22 @@ namespace VLabPlatform
             service.Start(response => OnHandleEquipmentResponse("RequestEquipmentsByCodes", response, finishedCallback, errorCallback), errorCallback);
         }
 
+        public void RequestClassifyEquipments(ICollection<string> classificates, int timeOut, int priority, Action<bool, ICollection<ModuleEquipmentData>> finishedCallback = null, Action<ErrorInfo> errorCallback = null)
+        {
+            if (classificates == null || classificates.Count < 1)
+            {
+                if (errorCallback != null)
+                {
+                    errorCallback(new ErrorInfo(ErrorCode.RequestParamError, "request classificates is empty or null."));
+                }
+                return;
+            }
+            // SDP101 has no classify request: the classificates are the tag filter of the equipment request.
+            NewModuleEquipmentRequest request = new NewModuleEquipmentRequest(this, classificates, null, timeOut, priority);
+            ModuleService service = new ModuleService(this, request);
+            service.Start(response => OnHandleEquipmentResponse("RequestClassifyEquipments", response, finishedCallback, errorCallback), errorCallback);
+        }
+
         public ICollection<ModuleEquipmentData> GetAllEquipments()
         {
             return dataManager.GetAllEquipments();

@@ -80,7 +80,7 @@ namespace VLabPlatform
         {
             get
             {
-                return GetUnpackPath(context, Code, "RESOURCE");
+                return AbstractModuleMetaData.GetUnpackPath(context, Code, "RESOURCE");
             }
         }
 

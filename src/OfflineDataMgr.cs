@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using VLabPlatform.Po;
 using System.IO;
 using Newtonsoft.Json;
 

@@ -1,4 +1,3 @@
-using VLabPlatform.Po;
 using LitJson;
 
 namespace VLabPlatform

@@ -1,4 +1,3 @@
-using VLabPlatform.Po;
 
 namespace VLabPlatform
 {

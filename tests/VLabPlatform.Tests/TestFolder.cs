@@ -1,0 +1,57 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using VLabPlatform;
+using WebRequestMRCore;
+
+namespace VLabPlatform.Tests
+{
+    /// <summary>
+    /// A fresh resource folder with a copy of the shipped service config pointed at the given host.
+    /// </summary>
+    internal sealed class TestFolder
+    {
+        public string ResourcePath { get; }
+
+        public string ServiceCfgPath { get; }
+
+        public TestFolder(string host)
+        {
+            this.ResourcePath = Path.Combine(Path.GetTempPath(), "vlab-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+            Directory.CreateDirectory(this.ResourcePath);
+            this.ServiceCfgPath = this.WriteConfig("ModuleServiceConfig.json", host);
+        }
+
+        public string WriteConfig(string name, string host)
+        {
+            string text = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "ModuleServiceConfig.json"))
+                .Replace("http://127.0.0.1:18080", host);
+            string path = Path.Combine(this.ResourcePath, name);
+            File.WriteAllText(path, text);
+            return path;
+        }
+
+        public void WriteFile(string relativePath, string text)
+        {
+            string path = Path.Combine(this.ResourcePath, relativePath);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, text);
+        }
+
+        public IVLabPlatformCore CreateCore(ServicePlatform platform = ServicePlatform.SDP101, RunTimeMode mode = RunTimeMode.Online, string language = "zh_CN", string playerVersion = null, string engineVersion = null)
+        {
+            PlatCoreConfig config = new PlatCoreConfig(this.ServiceCfgPath, this.ResourcePath, playerVersion, engineVersion, language, platform, mode);
+            return VLabPlatformFactory.CreateCore(new WebRquestMrCore(), config);
+        }
+
+        public static int FreePort()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+    }
+}
