@@ -360,13 +360,16 @@ namespace VLabPlatform
             //此处创建一个物体并使用传递code进行初使化
             NewModuleDrug drug = new NewModuleDrug { Code = drugCode }; 
             ModuleDrugData drugData = new ModuleDrugData(new NewModuleDrugData(context,drug));
+            // Stored before the metadata is read: its translation looks the drug up by code.
+            drugDict[drugCode] = drugData;
             if (drugData.MetaData == null) {
+                drugDict.Remove(drugCode);
                 return null;
             }
             if (RESOURCETYPE_DRUG != drugData.MetaData.ResourceType) {
+                drugDict.Remove(drugCode);
                 return null;
             }
-            drugDict[drugCode] = drugData;
             // As with configs, this cast is not checked and runs after the entry is stored.
             NewModuleDrugMetaData drug101 = drugData.MetaData as NewModuleDrugMetaData;
             drug.Name = drug101.Name;

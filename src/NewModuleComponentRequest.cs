@@ -31,8 +31,8 @@ namespace VLabPlatform
 
         public override AbstractModuleResponse ParseResponse(bool respStatus, string respText)
         {
-            // Passes along the type stored by the base constructor under "type".
-            return new NewModuleComponentPageResponse(context, paramDict["type"] as string, respStatus, respText);
+            // Passes along the type stored by the base constructor under "type", or null when none was stored.
+            return new NewModuleComponentPageResponse(context, paramDict.ContainsKey("type") ? paramDict["type"] as string : null, respStatus, respText);
         }
     }
 

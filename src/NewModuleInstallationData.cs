@@ -91,8 +91,7 @@ namespace VLabPlatform
 
         /// <summary>
         /// Returns null when the meta file is missing, fails to parse or parses to null. Exceptions
-        /// are logged and swallowed. This reader uses LitJson, while the equipment and resource
-        /// readers use Newtonsoft.
+        /// are logged and swallowed.
         /// </summary>
         internal override AbstractInstallationMetaData ReadMetaData()
         {
@@ -101,7 +100,7 @@ namespace VLabPlatform
 
             try
             {
-                NewModuleInstallationMeta meta = LitJson.JsonMapper.ToObject<NewModuleInstallationMeta>(FileReader.ReadStringFromFile(MetaFilePath));
+                NewModuleInstallationMeta meta = Newtonsoft.Json.JsonConvert.DeserializeObject<NewModuleInstallationMeta>(FileReader.ReadStringFromFile(MetaFilePath));
                 if (meta != null)
                 {
                     return new NewModuleInstallationMetaData(context, meta);

@@ -45,6 +45,34 @@ namespace VLabPlatform.Tests
             return VLabPlatformFactory.CreateCore(new WebRquestMrCore(), config);
         }
 
+        /// <summary>
+        /// A folder whose config points at the module service stand-in, started once for all tests
+        /// on a free loopback port.
+        /// </summary>
+        public static TestFolder Online()
+        {
+            return new TestFolder(Service.Value.Url);
+        }
+
+        private static readonly Lazy<StartedService> Service = new Lazy<StartedService>(() => new StartedService());
+
+        public static ModuleServiceStub.ModuleServiceHost Host
+        {
+            get { return Service.Value.Host; }
+        }
+
+        private sealed class StartedService
+        {
+            public string Url { get; } = "http://127.0.0.1:" + FreePort();
+
+            public ModuleServiceStub.ModuleServiceHost Host { get; }
+
+            public StartedService()
+            {
+                this.Host = new ModuleServiceStub.ModuleServiceHost(new TestFolder(this.Url).ServiceCfgPath);
+            }
+        }
+
         public static int FreePort()
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
