@@ -268,7 +268,7 @@ namespace VLabPlatform
 
             // A drug entry stored as a string is parsed again into a JSON tree.
             if ( jDrugData.IsString )
-               return JsonMapper.ToObject( jDrugData.ToJson() );
+               return JsonMapper.ToObject( jDrugData.ToString() );
 
             return jDrugData;
          }
