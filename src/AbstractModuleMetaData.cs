@@ -84,12 +84,11 @@ namespace VLabPlatform
                 switch (resType)
                 {
                     case "DRUG":
-                        // Assumes DataManager is a LocalModuleManager in Local mode; otherwise the
-                        // cast gives null and the property access throws.
-                        rootPath = (context.DataManager as LocalModuleManager).LabElementDrugPath;
+                        // In Local mode the context itself is the LocalModuleManager.
+                        rootPath = (context as LocalModuleManager).LabElementDrugPath;
                         break;
                     case "RESOURCE":
-                        rootPath = (context.DataManager as LocalModuleManager).LabElementPrefabsPath;
+                        rootPath = (context as LocalModuleManager).LabElementPrefabsPath;
                         break;
                 }
             }

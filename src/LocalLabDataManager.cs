@@ -161,9 +161,9 @@ namespace VLabPlatform
             newRes.Name = meta.Name;
             newRes.Version = meta.Version;
             newRes.ReleaseNum = meta.ReleaseNum;
-            // ConcreteType is always "RESOURCE" here, since only that type is routed to this
-            // method.
-            newRes.ConcreteType = meta.ResourceType;
+            // The resource's own type (MODEL, SPECIAL_EFFECTS, OTHER) stands under "Type"; its
+            // ResourceType is always "RESOURCE" here.
+            newRes.ConcreteType = meta.Type;
             newRes.PackageUrl = "Local";
 
             ModuleResourceData newResData = new ModuleResourceData(new NewModuleResourceData(context, newRes));

@@ -996,6 +996,12 @@ namespace VLabPlatform
         /// </summary>
         [JsonProperty("Dependencies")]
         public List<NewMetaDependencyItem> Dependencies { get; internal set; }
+
+        /// <summary>
+        /// 资源类型(MODEL, SPECIAL_EFFECTS, OTHER), 仅资源有.
+        /// </summary>
+        [JsonProperty("Type")]
+        public string Type { get; internal set; }
     }
     #endregion
 
