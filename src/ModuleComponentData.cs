@@ -118,6 +118,8 @@ namespace VLabPlatform
             internal set
             {
                 languagePkgData = value;
+                // A new (or dropped) package, e.g. after a language switch, renames the item.
+                localName = null;
             }
         }
         
@@ -169,7 +171,7 @@ namespace VLabPlatform
                 }
                 else
                 {
-                    // The cached translation is kept until the language package is marked dirty.
+                    // The cached translation is kept until the language package is replaced or marked dirty.
                     if (string.IsNullOrEmpty(localName) || LanguagePkgData.IsMetaDirty)
                     {
                         localName = LanguagePkgData.Translate("ObjName");

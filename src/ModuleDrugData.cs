@@ -172,6 +172,8 @@ namespace VLabPlatform
             internal set
             {
                 languagePkgData = value;
+                // A new (or dropped) package, e.g. after a language switch, renames the item.
+                localName = null;
             }
 		}
 

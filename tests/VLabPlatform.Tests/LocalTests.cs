@@ -93,6 +93,15 @@ namespace VLabPlatform.Tests
         }
 
         [Fact]
+        public void SwitchLanguageRenamesEquipments()
+        {
+            IVLabPlatformCore core = LocalFolder().CreateCore(mode: RunTimeMode.Local);
+            Assert.Equal("烧杯", core.GetEquipmentByCode("Beaker").Name);
+            core.SwitchLanguage("en_US");
+            Assert.Equal("Beaker", core.GetEquipmentByCode("Beaker").Name);
+        }
+
+        [Fact]
         public void GetLanguagePkgOfAnEquipment()
         {
             IVLabPlatformCore core = LocalFolder().CreateCore(mode: RunTimeMode.Local, language: "en_US");

@@ -167,6 +167,29 @@ namespace VLabPlatform.Tests
         }
 
         [Fact]
+        public void SwitchLanguageRenamesListedItems()
+        {
+            TestFolder folder = TestFolder.Online();
+            folder.WriteFile("Beaker_PC/Meta.json", "{\"Code\":\"Beaker\",\"LabObjName\":\"烧杯\",\"Version\":\"1.0.0\",\"ResourceType\":\"EQUIPMENT\"}");
+            folder.WriteFile("Beaker_PC/Language/zh_CN.json", "{\"ObjName\":\"烧杯\"}");
+            folder.WriteFile("Beaker_PC/Language/en_US.json", "{\"ObjName\":\"Beaker\"}");
+            folder.WriteFile("Holder_PC/Meta.json", "{\"Code\":\"Holder\",\"Name\":\"支架\",\"Version\":\"1.0.0\",\"ResourceType\":\"COMPONENT\"}");
+            folder.WriteFile("Holder_PC/Language/zh_CN.json", "{\"ObjName\":\"支架\"}");
+            folder.WriteFile("Holder_PC/Language/en_US.json", "{\"ObjName\":\"Holder\"}");
+            folder.WriteFile("Salt_PC/Meta.json", "{\"Code\":\"Salt\",\"Name\":\"氯化钠\",\"Version\":\"1.0.0\",\"ResourceType\":\"DRUG\"}");
+            folder.WriteFile("Salt_PC/Data.json", "{\"ModelVersion\":\"2.1.0\",\"Code\":\"Salt\",\"Name\":\"氯化钠\",\"ContainerCode\":\"Jar\"}");
+            folder.WriteFile("Salt_PC/Language/Data_en_US.json", "{\"ModelVersion\":\"2.1.0\",\"Code\":\"Salt\",\"Name\":\"Sodium chloride\",\"ContainerCode\":\"Jar\"}");
+            IVLabPlatformCore core = folder.CreateCore();
+            core.RequestEquipmentsByCodes(new[] { "Beaker" }, 5, 0, null, e => Fail(e));
+            core.RequestComponentsByCodes(new[] { "Holder" }, 5, 0, null, e => Fail(e));
+            core.RequestDrugsByCodes(new[] { "Salt" }, 5, 0, null, e => Fail(e));
+            Assert.Equal(new[] { "烧杯", "支架", "氯化钠" }, new[] { core.GetEquipmentByCode("Beaker").Name, core.GetComponentByCode("Holder").Name, core.GetDrugByCode("Salt").Name });
+
+            core.SwitchLanguage("en_US");
+            Assert.Equal(new[] { "Beaker", "Holder", "Sodium chloride" }, new[] { core.GetEquipmentByCode("Beaker").Name, core.GetComponentByCode("Holder").Name, core.GetDrugByCode("Salt").Name });
+        }
+
+        [Fact]
         public void PlayerAndEngineVersionsReachTheQuery()
         {
             IVLabPlatformCore core = TestFolder.Online().CreateCore(playerVersion: "3.1.0", engineVersion: "2019.4");
