@@ -384,7 +384,7 @@ namespace VLabPlatform
             List<ModuleEquipmentData> equips = new List<ModuleEquipmentData>();
             foreach (var pair in this.equipDict)
             {
-                if (pair.Value.ModuleData.Tags != null && pair.Value.ModuleData.Tags.Contains(classificate))
+                if (pair.Value.ModuleData.IsClassificate(classificate))
                 {
                     equips.Add(pair.Value);
                 }
@@ -407,23 +407,20 @@ namespace VLabPlatform
             List<ModuleEquipmentData> equips = new List<ModuleEquipmentData>();
             foreach (var pair in this.equipDict)
             {
-                var tags = pair.Value.ModuleData.Tags;
-                if (tags != null && tags.Count > 0 && tags.Count >= classificates.Count)
+                // Old data has no tags: each equipment must answer to every classificate.
+                bool isFound = true;
+                foreach (var item in classificates)
                 {
-                    bool isFound = true;
-                    foreach (var item in classificates)
+                    if (!pair.Value.ModuleData.IsClassificate(item))
                     {
-                        if (!tags.Contains(item))
-                        {
-                            isFound = false;
-                            break;
-                        }
+                        isFound = false;
+                        break;
                     }
+                }
 
-                    if (isFound)
-                    {
-                        equips.Add(pair.Value);
-                    }
+                if (isFound)
+                {
+                    equips.Add(pair.Value);
                 }
             }
             return equips;

@@ -27,6 +27,12 @@ namespace VLabPlatform
             // Created last because the data manager receives this object as its context, and
             // Config, Service and WebRquest must already be set when it reads them.
             dataManager = new OldLabDataManager(this);
+            // The id-to-code table of the old equipments, when the resource folder holds one.
+            string oldEquipCfgPath = Config.ResourcePath + "OldEquipInfo.json";
+            if (System.IO.File.Exists(oldEquipCfgPath))
+            {
+                OldEquipInfoHelper.Instance.Initialize(oldEquipCfgPath);
+            }
         }
         
         public PlatCoreConfig Config { get; }
