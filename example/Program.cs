@@ -32,7 +32,7 @@ void Error(ErrorInfo error)
     Console.WriteLine("  error {0}: {1}", error.Code, error.Message);
 }
 
-void Try(Action request)
+void Try(string kind, Action request)
 {
     try
     {
@@ -40,20 +40,20 @@ void Try(Action request)
     }
     catch (Exception e)
     {
-        Console.WriteLine("  not offered: {0}", e.Message);
+        Console.WriteLine("{0}: not offered ({1})", kind, e.Message);
     }
 }
 
 ICollection<ModuleEquipmentData> equipments = null;
-Try(() => core.RequestAllEquipments(null, null, 10, 0, (ok, list) => Print("equipments", equipments = list, e => e.Code, e => e.Name), Error));
-Try(() => core.RequestAllComponents(null, 10, 0, (ok, list) => Print("components", list, c => c.Code, c => c.Name), Error));
-Try(() => core.RequestAllDrugs(null, null, 10, 0, (ok, list) => Print("drugs", list, d => d.Code, d => d.Name), Error));
-Try(() => core.RequestAllInstallations(null, null, 10, 0, (ok, list) => Print("installations", list, i => i.Code, i => i.Name), Error));
-Try(() => core.RequestAllConfigs(10, 0, (ok, list) => Print("configs", list, c => c.Code, c => c.Name), Error));
-Try(() => core.RequestAllResources(null, 10, 0, (ok, list) => Print("resources", list, r => r.Code, r => r.Name), Error));
+Try("equipments", () => core.RequestAllEquipments(null, null, 10, 0, (ok, list) => Print("equipments", equipments = list, e => e.Code, e => e.Name), Error));
+Try("components", () => core.RequestAllComponents(null, 10, 0, (ok, list) => Print("components", list, c => c.Code, c => c.Name), Error));
+Try("drugs", () => core.RequestAllDrugs(null, null, 10, 0, (ok, list) => Print("drugs", list, d => d.Code, d => d.Name), Error));
+Try("installations", () => core.RequestAllInstallations(null, null, 10, 0, (ok, list) => Print("installations", list, i => i.Code, i => i.Name), Error));
+Try("configs", () => core.RequestAllConfigs(10, 0, (ok, list) => Print("configs", list, c => c.Code, c => c.Name), Error));
+Try("resources", () => core.RequestAllResources(null, 10, 0, (ok, list) => Print("resources", list, r => r.Code, r => r.Name), Error));
 if (equipments != null && equipments.Count > 0)
 {
     List<LanguageResItem> items = equipments.Select(e => new LanguageResItem(e.Code, e.OnlineVersion)).ToList();
-    Try(() => core.RequestLanguagePkgs(items, 10, 0, (ok, list) => Print("language packages", list, p => p.Code, p => p.LanguageCode), Error));
+    Try("language packages", () => core.RequestLanguagePkgs(items, 10, 0, (ok, list) => Print("language packages", list, p => p.Code, p => p.LanguageCode), Error));
 }
 return 0;

@@ -15,6 +15,7 @@ namespace VLabPlatform
         public abstract string Status { get; }
         public abstract string ReleaseNum { get; }
 
+        [Newtonsoft.Json.JsonIgnore]
         internal IVLabPlatContext context = null;
 
         /// <summary>

@@ -15,6 +15,7 @@ namespace VLabPlatform
         public abstract string ReleaseNum { get; }
         public abstract bool IsIntact { get; internal set; }
 
+        [Newtonsoft.Json.JsonIgnore]
         internal IVLabPlatContext context = null;
 
         internal AbstractModuleMetaData(IVLabPlatContext context)

@@ -1037,9 +1037,12 @@ namespace VLabPlatform
         public List<TData> Datas { get { return _datas; } }
         protected List<TData> _datas = new List<TData>(50);
 
-        protected void SetCacheDir(string dir)
+        internal void SetCacheDir(string dir)
         {
+            Directory.CreateDirectory(dir);
             _cachePath = Path.Combine(dir, FileName);
+            Clear();
+            Read();
         }
 
         /// <summary>

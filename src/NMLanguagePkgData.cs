@@ -12,6 +12,7 @@ namespace VLabPlatform
     internal class NMLanguagePkgData : AbstractLanguagePkgModuleData
     {
         protected NMLanguagePkg languagePkg;
+        [Newtonsoft.Json.JsonIgnore]
         protected IVLabPlatContext context;
         public NMLanguagePkgData(IVLabPlatContext context,NMLanguagePkg languagePkg)
         {

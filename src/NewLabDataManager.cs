@@ -169,10 +169,12 @@ namespace VLabPlatform
                 // The existing wrapper is kept and only its inner data is swapped, so any caller
                 // already holding the ModuleConfigData sees the refreshed values.
                 configDict[code].ModuleData = configData;
+                OfflineConfigCache.Instance.AddOrUpdate(configDict[code]);
                 return;
             }
             ModuleConfigData moduleConfigData = new ModuleConfigData(configData);
             configDict[code] = moduleConfigData;
+            OfflineConfigCache.Instance.AddOrUpdate(moduleConfigData);
         }
         #endregion
         #region Drug
@@ -427,11 +429,13 @@ namespace VLabPlatform
                 // The wrapper is kept so references held elsewhere, including its LanguagePkgData,
                 // survive a server refresh.
                 drugDict[code].ModuleData = drugData;//如果列表中存在则完成对象转换
+                OfflineDrugCache.Instance.AddOrUpdate(drugDict[code]);
                 return;
             }
             
             ModuleDrugData moduleDrugData = new ModuleDrugData(drugData);
             drugDict[code] = moduleDrugData;
+            OfflineDrugCache.Instance.AddOrUpdate(moduleDrugData);
         }
 
         #endregion Drug
@@ -766,11 +770,13 @@ namespace VLabPlatform
             NewModuleComponentData compData = new NewModuleComponentData(context, component);
             if(componentDict.ContainsKey(code)) {
                 componentDict[code].ModuleData = compData;
+                OfflineComponentCache.Instance.AddOrUpdate(componentDict[code]);
                 return;
             }
             
             ModuleComponentData moduleCompData = new ModuleComponentData(compData);
             componentDict[code] = moduleCompData;
+            OfflineComponentCache.Instance.AddOrUpdate(moduleCompData);
         }
 
         internal ModuleComponentData AddLocalComponentData(string compCode)
@@ -1078,11 +1084,13 @@ namespace VLabPlatform
             NewModuleEquipmentData equipData = new NewModuleEquipmentData(context, equipment);
             if (equipCodeDict.ContainsKey(code)) {
                 equipCodeDict[code].ModuleData = equipData; // 修改内部对象。
+                OfflineEquipmentCache.Instance.AddOrUpdate(equipCodeDict[code]);
                 return;
             }
             
             ModuleEquipmentData moduleEquipData = new ModuleEquipmentData(equipData);
             equipCodeDict[code] = moduleEquipData;
+            OfflineEquipmentCache.Instance.AddOrUpdate(moduleEquipData);
         }
 
         internal ICollection<ModuleEquipmentData> GetEquipments(List<NewModuleEquipment> equipments)
@@ -1223,10 +1231,12 @@ namespace VLabPlatform
             NewModuleInstallationData installData = new NewModuleInstallationData(context, installation);
             if(installCodeDict.ContainsKey(code)) {
                 installCodeDict[code].ModuleData = installData;
+                OfflineInstallCache.Instance.AddOrUpdate(installCodeDict[code]);
                 return;
             }
             ModuleInstallationData moduleInstallData = new ModuleInstallationData(installData);
             installCodeDict[code] = moduleInstallData;
+            OfflineInstallCache.Instance.AddOrUpdate(moduleInstallData);
         }
 
         internal ICollection<ModuleInstallationData> GetInstallations(List<NewModuleInstallation> installations)
@@ -1366,10 +1376,12 @@ namespace VLabPlatform
             NewModuleResourceData resData = new NewModuleResourceData(context, resource);
             if (resourceDict.ContainsKey(code)) {
                 resourceDict[code].ModuleData = resData;
+                OfflineResCache.Instance.AddOrUpdate(resourceDict[code]);
                 return;
             }
             ModuleResourceData moduleResData = new ModuleResourceData(resData);
             resourceDict[code] = moduleResData;
+            OfflineResCache.Instance.AddOrUpdate(moduleResData);
         }
 
         internal ICollection<ModuleResourceData> GetResources(ICollection<NewModuleResource> resources)

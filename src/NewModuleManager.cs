@@ -457,6 +457,8 @@ namespace VLabPlatform
             WebRquest = webRquest;
 
             dataManager = new NewLabDataManager(this);
+            // What the service sends also goes into the offline caches, read by the offline core.
+            OfflineDataMgr.SetCacheDir(this);
         }
         #region IVLabPlatformCore 模型接口
         public void RequestAllComponents(string classificate, int timeOut, int priority, Action<bool, ICollection<ModuleComponentData>> finishedCallback = null, Action<ErrorInfo> errorCallback = null)

@@ -439,7 +439,8 @@ namespace VLabPlatform
 
             // 补全资源索引字段
             NewModuleResourceMetaData meta = mres.MetaData as NewModuleResourceMetaData;
-            // The version is copied from the metadata so the cached index entry is complete.
+            // The id and version are copied from the metadata so the cached index entry is complete.
+            res.Id = meta.Id;
             res.Version = meta.Version;
 
             OfflineResCache.Instance.AddOrUpdate(mres, true);
@@ -552,6 +553,33 @@ namespace VLabPlatform
         internal OfflineDataMgr(IVLabPlatContext context)
         {
             this.context = context;
+        }
+
+        /// <summary>
+        /// Points the six caches at {ResourcePath}NewModule/, reads what they hold there and hands
+        /// the context to the items read.
+        /// </summary>
+        internal static void SetCacheDir(IVLabPlatContext context)
+        {
+            string dir = context.Config.ResourcePath + ModuleConstants.NewModuleCacheDir;
+            OfflineEquipmentCache.Instance.SetCacheDir(dir);
+            OfflineComponentCache.Instance.SetCacheDir(dir);
+            OfflineDrugCache.Instance.SetCacheDir(dir);
+            OfflineInstallCache.Instance.SetCacheDir(dir);
+            OfflineConfigCache.Instance.SetCacheDir(dir);
+            OfflineResCache.Instance.SetCacheDir(dir);
+            foreach (var data in OfflineEquipmentCache.Instance.Datas)
+                data.ModuleData.context = context;
+            foreach (var data in OfflineComponentCache.Instance.Datas)
+                data.ModuleData.context = context;
+            foreach (var data in OfflineDrugCache.Instance.Datas)
+                data.ModuleData.context = context;
+            foreach (var data in OfflineInstallCache.Instance.Datas)
+                data.ModuleData.context = context;
+            foreach (var data in OfflineConfigCache.Instance.Datas)
+                data.ModuleData.context = context;
+            foreach (var data in OfflineResCache.Instance.Datas)
+                data.ModuleData.context = context;
         }
     }
 }

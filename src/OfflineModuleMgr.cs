@@ -38,6 +38,7 @@ namespace VLabPlatform
 			// WebRquest are already assigned if it reads them while it is being constructed.
 			// Moving this line above those assignments would expose unset properties.
 			dataManager = new OfflineDataMgr(this);
+			OfflineDataMgr.SetCacheDir(this);
 		}
 
 		#region 通用
@@ -134,10 +135,10 @@ namespace VLabPlatform
 			{
 				// GetPage takes the page size first and the page index second, the reverse of this
 				// method's parameters. Keep that order if this call is edited.
-				var items = OfflineCache<ModuleComponentData, OfflineComponentCache>.Instance.GetPage((int)pageSize, (int)pageIndex);
+				var items = OfflineCache<ModuleComponentData, OfflineComponentCache>.Instance.GetPage((int)pageSize, (int)pageIndex - 1);
 				var dataList = new ModuleComponentDataList
 				{
-					TotalCount = items.Count,
+					TotalCount = OfflineCache<ModuleComponentData, OfflineComponentCache>.Instance.Datas.Count,
 					Items = items
 				};
 				finishedCallback(true, dataList);
@@ -235,10 +236,10 @@ namespace VLabPlatform
 			{
 				// As with components, GetPage receives the size before the index. Swapping them
 				// would return a different slice without any error.
-				var items = OfflineCache<ModuleConfigData, OfflineConfigCache>.Instance.GetPage((int)pageSize, (int)pageIndex);
+				var items = OfflineCache<ModuleConfigData, OfflineConfigCache>.Instance.GetPage((int)pageSize, (int)pageIndex - 1);
 				var dataList = new ModuleConfigDataList
 				{
-					TotalCount = items.Count,
+					TotalCount = OfflineCache<ModuleConfigData, OfflineConfigCache>.Instance.Datas.Count,
 					Items = items
 				};
 				finishedCallback(true, dataList);
@@ -261,7 +262,7 @@ namespace VLabPlatform
 				}
 
 				//根据实验配置的代号，寻找磁盘缓存中的实验配置，并加入到输出队列中。
-				finishedCallback(true, OfflineCache<ModuleConfigData, OfflineConfigCache>.Instance.Datas.FindAll(n => configCode.Contains(n.Code)));
+				finishedCallback(true, OfflineCache<ModuleConfigData, OfflineConfigCache>.Instance.Datas.FindAll(n => configCode == n.Code));
 			}
 		}
 
@@ -337,10 +338,10 @@ namespace VLabPlatform
 			{
 				// GetPage receives the size before the index, the reverse of the parameter order
 				// of this method.
-				var items = OfflineCache<ModuleDrugData, OfflineDrugCache>.Instance.GetPage((int)pageSize, (int)pageIndex);
+				var items = OfflineCache<ModuleDrugData, OfflineDrugCache>.Instance.GetPage((int)pageSize, (int)pageIndex - 1);
 				var dataList = new ModuleDrugDataList
 				{
-					TotalCount = items.Count,
+					TotalCount = OfflineCache<ModuleDrugData, OfflineDrugCache>.Instance.Datas.Count,
 					Items = items
 				};
 				finishedCallback(true, dataList);
@@ -478,10 +479,10 @@ namespace VLabPlatform
 			{
 				// GetPage receives the size before the index, the reverse of the parameter order
 				// of this method.
-				var items = OfflineCache<ModuleEquipmentData, OfflineEquipmentCache>.Instance.GetPage((int)pageSize, (int)pageIndex);
+				var items = OfflineCache<ModuleEquipmentData, OfflineEquipmentCache>.Instance.GetPage((int)pageSize, (int)pageIndex - 1);
 				var dataList = new ModuleEquipmentDataList
 				{
-					TotalCount = items.Count,
+					TotalCount = OfflineCache<ModuleEquipmentData, OfflineEquipmentCache>.Instance.Datas.Count,
 					Items = items
 				};
 				finishedCallback(true, dataList);
@@ -521,7 +522,10 @@ namespace VLabPlatform
 		/// <param name="errorCallback">请求错误回调(网络)。</param>
 		public void RequestClassifyEquipments(ICollection<string> classificates, int timeOut, int priority, Action<bool, ICollection<ModuleEquipmentData>> finishedCallback = null, Action<ErrorInfo> errorCallback = null)
 		{
-			throw new NotImplementedException();
+			if (finishedCallback != null)
+			{
+				finishedCallback(true, dataManager.GetClassifiedEquipments(classificates));
+			}
 		}
 
 		/// <summary>
@@ -616,10 +620,10 @@ namespace VLabPlatform
 			{
 				// GetPage receives the size before the index, the reverse of the parameter order
 				// of this method.
-				var items = OfflineCache<ModuleInstallationData, OfflineInstallCache>.Instance.GetPage((int)pageSize, (int)pageIndex);
+				var items = OfflineCache<ModuleInstallationData, OfflineInstallCache>.Instance.GetPage((int)pageSize, (int)pageIndex - 1);
 				var dataList = new ModuleInstallationDataList
 				{
-					TotalCount = items.Count,
+					TotalCount = OfflineCache<ModuleInstallationData, OfflineInstallCache>.Instance.Datas.Count,
 					Items = items
 				};
 				finishedCallback(true, dataList);
@@ -725,7 +729,7 @@ namespace VLabPlatform
 		/// <returns>多语言包的数据。</returns>
 		public ModuleLanguagePkgData GetLanguagePkg(string code)
 		{
-			throw new System.NotImplementedException();
+			return dataManager.GetLanguagePkg(code);
 		}
         #endregion
 
@@ -759,10 +763,10 @@ namespace VLabPlatform
 			{
 				// GetPage receives the size before the index, the reverse of the parameter order
 				// of this method.
-				var items = OfflineCache<ModuleResourceData, OfflineResCache>.Instance.GetPage((int)pageSize, (int)pageIndex);
+				var items = OfflineCache<ModuleResourceData, OfflineResCache>.Instance.GetPage((int)pageSize, (int)pageIndex - 1);
 				var dataList = new ModuleResourceDataList
 				{
-					TotalCount = items.Count,
+					TotalCount = OfflineCache<ModuleResourceData, OfflineResCache>.Instance.Datas.Count,
 					Items = items
 				};
 				finishedCallback(true, dataList);

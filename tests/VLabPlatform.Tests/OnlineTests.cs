@@ -115,10 +115,10 @@ namespace VLabPlatform.Tests
             IVLabPlatformCore core = TestFolder.Online().CreateCore();
             ICollection<ModuleConfigData> found = null;
             core.RequestAllConfigs(5, 0, (ok, list) => found = list, e => Fail(e));
-            Assert.Equal(new[] { "Colors", "Reactions" }, Codes(found, c => c.Code));
+            Assert.Equal(new[] { "AcidReactions", "Colors", "Reactions" }, Codes(found, c => c.Code));
             ModuleConfigDataList page = null;
             core.RequestAllConfigsByPage(2, 1, 5, 0, (ok, list) => page = list, e => Fail(e));
-            Assert.Equal(2, page.TotalCount);
+            Assert.Equal(3, page.TotalCount);
             Assert.Single(page.Items);
             core.RequestConfigByCode("Colors", 5, 0, (ok, list) => found = list, e => Fail(e));
             Assert.Equal("颜色配置", found.Single().Name);

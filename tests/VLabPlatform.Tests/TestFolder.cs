@@ -5,6 +5,9 @@ using System.Net.Sockets;
 using VLabPlatform;
 using WebRequestMRCore;
 
+// The offline caches and the version strategies are process-wide: the tests run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace VLabPlatform.Tests
 {
     /// <summary>
