@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using VLabPlatform;
 using Xunit;
+using static VLabPlatform.Tests.TestFolder;
 
 namespace VLabPlatform.Tests
 {
@@ -41,11 +42,6 @@ namespace VLabPlatform.Tests
             folder.WriteFile("Colors_PC/Meta.json", Meta("Colors", "颜色配置", "CHEMICAL_CONFIG"));
             folder.WriteFile("Distiller_PC/Meta.json", Meta("Distiller", "蒸馏装置", "EXP_INSTALLATION", ",\"Tags\":[\"separation\"]"));
             return folder;
-        }
-
-        private static List<string> Codes<T>(IEnumerable<T> items, Func<T, string> code)
-        {
-            return items.Select(code).OrderBy(c => c).ToList();
         }
 
         [Fact]

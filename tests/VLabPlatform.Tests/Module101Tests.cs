@@ -3,6 +3,7 @@ using System.Linq;
 using VLabInterface;
 using VLabPlatform;
 using Xunit;
+using static VLabPlatform.Tests.TestFolder;
 
 namespace VLabPlatform.Tests
 {
@@ -19,11 +20,6 @@ namespace VLabPlatform.Tests
             folder.WriteFile("Flask_PC/Flask.ndlab", "{\"ID\":1002,\"LabObjVersion\":\"1.0.0.1\",\"Name\":\"Flask\",\"LabObjName\":\"烧瓶\"}");
             folder.WriteFile("Lamp_PC/Lamp.ndlab", "{\"ID\":1003,\"LabObjVersion\":\"1.0.0.1\",\"Name\":\"Lamp\",\"LabObjName\":\"酒精灯\"}");
             return folder.CreateCore(ServicePlatform.Module101);
-        }
-
-        private static List<string> Codes<T>(IEnumerable<T> items, System.Func<T, string> code)
-        {
-            return items.Select(code).OrderBy(c => c).ToList();
         }
 
         [Fact]

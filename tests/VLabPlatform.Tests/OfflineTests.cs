@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using VLabPlatform;
 using Xunit;
+using static VLabPlatform.Tests.TestFolder;
 
 namespace VLabPlatform.Tests
 {
@@ -10,11 +11,6 @@ namespace VLabPlatform.Tests
     /// </summary>
     public class OfflineTests
     {
-        private static List<string> Codes<T>(IEnumerable<T> items, System.Func<T, string> code)
-        {
-            return items.Select(code).OrderBy(c => c).ToList();
-        }
-
         private static (IVLabPlatformCore online, IVLabPlatformCore offline) FedCores()
         {
             TestFolder folder = TestFolder.Online();

@@ -3,6 +3,7 @@ using System.Linq;
 using VLabInterface;
 using VLabPlatform;
 using Xunit;
+using static VLabPlatform.Tests.TestFolder;
 
 namespace VLabPlatform.Tests
 {
@@ -11,11 +12,6 @@ namespace VLabPlatform.Tests
     /// </summary>
     public class OnlineTests
     {
-        private static List<string> Codes<T>(IEnumerable<T> items, System.Func<T, string> code)
-        {
-            return items.Select(code).OrderBy(c => c).ToList();
-        }
-
         private static ErrorInfo Fail(ErrorInfo error)
         {
             Assert.Fail(error.Code + ": " + error.Message);

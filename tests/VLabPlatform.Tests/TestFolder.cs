@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -74,6 +76,12 @@ namespace VLabPlatform.Tests
             {
                 this.Host = new ModuleServiceStub.ModuleServiceHost(new TestFolder(this.Url).ServiceCfgPath);
             }
+        }
+
+        /// <summary>The codes of the items, sorted.</summary>
+        public static List<string> Codes<T>(IEnumerable<T> items, Func<T, string> code)
+        {
+            return items.Select(code).OrderBy(c => c).ToList();
         }
 
         public static int FreePort()
