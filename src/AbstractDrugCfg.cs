@@ -70,7 +70,7 @@ namespace VLabPlatform
 
                 // Version compares component by component. Both 2.1 and 2.1.0 pass this test, but
                 // 2.0.9 does not.
-                if (modelVersion >= new Version("2.1.0"))
+                if (modelVersion >= new Version("2.1"))
                 {
                     // V21 goes through Newtonsoft on the text, while V10 is read field by field
                     // from the LitJSON tree.

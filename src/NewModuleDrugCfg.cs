@@ -32,7 +32,7 @@ namespace VLabPlatform
          // The version is parsed outside the try block, so text that is not a valid Version throws
          // to the caller.
          var version = new Version(modelVersion);
-         var targetVersion = new Version( "2.1.0" );
+         var targetVersion = new Version( "2.1" );
          try
          {
             if ( version >= targetVersion )

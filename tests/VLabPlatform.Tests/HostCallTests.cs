@@ -23,6 +23,7 @@ namespace VLabPlatform.Tests
             Assert.Equal("Salt", v21.Code);
             Assert.Equal("Jar", v21.ContainerCode);
             Assert.NotEqual(v10.GetType(), v21.GetType());
+            Assert.Equal("Salt", AbstractDrugCfg.Parse(V21.Replace("2.1.0", "2.1")).Code);
         }
 
         [Fact]

@@ -70,7 +70,7 @@ namespace VLabPlatform.Tests
         {
             TestFolder folder = TestFolder.Online();
             folder.WriteFile("Water_PC/Meta.json", "{\"Code\":\"Water\",\"Name\":\"水\",\"Version\":\"1.0.0\",\"ResourceType\":\"DRUG\"}");
-            folder.WriteFile("Water_PC/Data.json", "{\"ModelVersion\":\"2.1.0\",\"Code\":\"Water\",\"Name\":\"水\",\"ShowFormula\":\"H2O\",\"SolidCode\":\"\",\"ContainerCode\":\"Beaker\",\"DrugAttribute\":{\"DrugAmount\":\"100\",\"UnitType\":\"1\"}}");
+            folder.WriteFile("Water_PC/Data.json", "{\"ModelVersion\":\"2.1\",\"Code\":\"Water\",\"Name\":\"水\",\"ShowFormula\":\"H2O\",\"SolidCode\":\"\",\"ContainerCode\":\"Beaker\",\"DrugAttribute\":{\"DrugAmount\":\"100\",\"UnitType\":\"1\"}}");
             IVLabPlatformCore core = folder.CreateCore(language: "en_US");
 
             ICollection<ModuleDrugData> found = null;
@@ -84,7 +84,7 @@ namespace VLabPlatform.Tests
 
             ModuleDrugData water = core.GetDrugByCode("Water");
             Assert.Equal("Water", water.Code);
-            Assert.NotNull(water.MetaData.DrugCfg);
+            Assert.Equal("H2O", water.MetaData.DrugCfg.DisplayFormula);
         }
 
         [Fact]
