@@ -193,10 +193,12 @@ namespace VLabPlatform
                 double amount = 0.0;
                 double.TryParse(v10.SrcCfg.Amount, out amount);
                 dataV20.DrugAmount = amount;
-                // TryParse overwrites the default of 1 with 0 when the text is not an integer, so
-                // unparsable UnitType becomes 0, not 1.
-                int unitType = 1;
-                int.TryParse(v10.SrcCfg.UnitType, out unitType);
+                // A missing or unparsable UnitType becomes the default of 1.
+                int unitType;
+                if (!int.TryParse(v10.SrcCfg.UnitType, out unitType))
+                {
+                    unitType = 1;
+                }
                 dataV20.UnitType = unitType;
 
                 return dataV20;

@@ -257,9 +257,8 @@ namespace VLabPlatform
 		            }
 		            if (json.ContainsKey(DrugData.KEY_DRUGAMOUNT))
 		            {
-		                // The amount is cast through int, so a JSON double here throws and fails
-		                // the whole parse.
-		                data.DrugAmount = (int) json[KEY_DRUGAMOUNT];
+		                // The amount may be a JSON integer or a JSON double.
+		                data.DrugAmount = json[KEY_DRUGAMOUNT].IsDouble ? (double) json[KEY_DRUGAMOUNT] : (int) json[KEY_DRUGAMOUNT];
 		            }
 		            if (json.ContainsKey(DrugData.KEY_UNITTYPE))
 		            {

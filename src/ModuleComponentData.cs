@@ -18,8 +18,7 @@ namespace VLabPlatform
         [System.Obsolete("Use IsMetaDirty instead.")]
         public bool IsMetaUpdated
         {
-            // Writing any value, including false, marks the data dirty, because it goes through
-            // the IsMetaDirty setter.
+            // Reads and writes through IsMetaDirty.
             get => IsMetaDirty; set => IsMetaDirty = value;
         }
 
@@ -42,12 +41,11 @@ namespace VLabPlatform
             }
             set
             {
-                // The value passed in is ignored and true is always stored; dirtiness is cleared
-                // only when MetaData is read again.
-                isMetaDirty = true;
+                // False only clears the component's own flag; true also marks the language package.
+                isMetaDirty = value;
                 // This calls the LanguagePkgData getter, which may create the language package
                 // from the data manager.
-                if (LanguagePkgData != null)
+                if (value && LanguagePkgData != null)
                 {
                     LanguagePkgData.IsMetaDirty = true;
                 }

@@ -49,8 +49,8 @@ namespace VLabPlatform
 		{
             get
             {
-                return (!isMetaDirty) && (!isIntroduceMetaDirty) && (!isIllustrationMetaDirty)
-                   && (LanguagePkgData != null && LanguagePkgData.IsMetaDirty);
+                return isMetaDirty || isIntroduceMetaDirty || isIllustrationMetaDirty
+                   || (LanguagePkgData != null && LanguagePkgData.IsMetaDirty);
             }
             // Any assigned value, including false, marks all caches and the language package
             // dirty. The setter never clears the flags.

@@ -40,8 +40,8 @@ namespace VLabPlatform
 		{
             get
             {
-                return (!isMetaDirty) && (!isMenuDirty) && (!isIntroduceMetaDirty) && (!isIllustrationMetaDirty)
-                    && (LanguagePkgData != null && LanguagePkgData.IsMetaDirty);
+                return isMetaDirty || isMenuDirty || isIntroduceMetaDirty || isIllustrationMetaDirty
+                    || (LanguagePkgData != null && LanguagePkgData.IsMetaDirty);
             }
             // Any assigned value marks all four caches and the language package dirty. Assigning
             // false does not clear them.

@@ -130,13 +130,13 @@ namespace VLabPlatform
         }
 
         /// <summary>
-        /// The config may return a string or a LitJSON object. Any other type gives an empty
-        /// string.
+        /// The config may return a string or a LitJSON object. Any other type, or no config, gives
+        /// an empty string.
         /// </summary>
         public override string DrugInfo
         {
             get {
-                object info = this.drugCfg.ToJson();
+                object info = this.drugCfg?.ToJson();
                 if(info is string)
                 {
                     return info as string;
@@ -198,7 +198,7 @@ namespace VLabPlatform
         {
             get
             {
-                return drugCfg.ToDrugData();
+                return drugCfg?.ToDrugData();
             }
         }
 

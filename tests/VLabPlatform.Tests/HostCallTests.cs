@@ -44,6 +44,7 @@ namespace VLabPlatform.Tests
             Assert.Equal("盐酸", DrugData.ParseFromString("{\"LuaData\":{\"DrugData\":" + V10 + "}}").DrugName);
             Assert.Equal("盐酸", DrugData.ParseFromString("{\"LuaData\":{\"DrugData\":[" + quoted + "]}}").DrugName);
             Assert.Null(DrugData.ParseFromString("{\"LuaData\":{}}"));
+            Assert.Equal(2.5, DrugData.ParseFromString("{\"LuaData\":{\"DrugData\":" + V10.Replace(":50", ":2.5") + "}}").DrugAmount);
         }
 
         [Fact]

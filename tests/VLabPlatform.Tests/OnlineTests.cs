@@ -70,6 +70,7 @@ namespace VLabPlatform.Tests
         {
             TestFolder folder = TestFolder.Online();
             folder.WriteFile("Water_PC/Meta.json", "{\"Code\":\"Water\",\"Name\":\"水\",\"Version\":\"1.0.0\",\"ResourceType\":\"DRUG\"}");
+            folder.WriteFile("Acid_PC/Meta.json", "{\"Code\":\"Acid\",\"Name\":\"盐酸\",\"Version\":\"1.0.0\",\"ResourceType\":\"DRUG\"}");
             folder.WriteFile("Water_PC/Data.json", "{\"ModelVersion\":\"2.1\",\"Code\":\"Water\",\"Name\":\"水\",\"ShowFormula\":\"H2O\",\"SolidCode\":\"\",\"ContainerCode\":\"Beaker\",\"DrugAttribute\":{\"DrugAmount\":\"100\",\"UnitType\":\"1\"}}");
             IVLabPlatformCore core = folder.CreateCore(language: "en_US");
 
@@ -85,6 +86,8 @@ namespace VLabPlatform.Tests
             ModuleDrugData water = core.GetDrugByCode("Water");
             Assert.Equal("Water", water.Code);
             Assert.Equal("H2O", water.MetaData.DrugCfg.DisplayFormula);
+            // A package without Data.json has no config.
+            Assert.Equal("", core.GetDrugByCode("Acid").MetaData.DrugInfo);
         }
 
         [Fact]
@@ -183,6 +186,11 @@ namespace VLabPlatform.Tests
 
             core.SwitchLanguage("en_US");
             Assert.Equal(new[] { "Beaker", "Holder", "Sodium chloride" }, new[] { core.GetEquipmentByCode("Beaker").Name, core.GetComponentByCode("Holder").Name, core.GetDrugByCode("Salt").Name });
+
+            // Marking an item dirty is read back as dirty.
+            core.GetEquipmentByCode("Beaker").IsMetaDirty = true;
+            core.GetDrugByCode("Salt").IsMetaDirty = true;
+            Assert.True(core.GetEquipmentByCode("Beaker").IsMetaDirty && core.GetDrugByCode("Salt").IsMetaDirty);
         }
 
         [Fact]
