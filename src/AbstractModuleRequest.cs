@@ -54,9 +54,10 @@ namespace VLabPlatform
                 sb.Append("?");
                 if (paramDict != null)
                 {
+                    // Values are URL-encoded, so search text may hold spaces, "&" or "=".
                     foreach (KeyValuePair<string, object> kv in paramDict)
                     {
-                        sb.Append(kv.Key).Append("=").Append(kv.Value).Append("&");
+                        sb.Append(kv.Key).Append("=").Append(Uri.EscapeDataString(Convert.ToString(kv.Value))).Append("&");
                     }
                 }
                 // Trims the trailing "&". For page=1 and size=20 the result is "?page=1&size=20".

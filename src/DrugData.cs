@@ -402,7 +402,7 @@ namespace VLabPlatform
             var subParts = StringHelper.SplitStrings(subDrug, "|");
             if (subParts.Length < 3)
             {
-                LogUtility.LogError("[DrugData] ParseSubDrug error:" + subDrug);
+                LogUtility.LogError("[DrugData] ParseSubDrug error:{0}", subDrug);
                 subId = 0;
                 subType = 0;
                 subAmount = 0;

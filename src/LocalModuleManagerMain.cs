@@ -1140,7 +1140,7 @@ namespace VLabPlatform
             }
             catch (Exception e)
             {
-                LogUtility.LogError(e.Message);
+                LogUtility.LogError("{0}", e.Message);
             }
         }
 

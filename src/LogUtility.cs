@@ -36,7 +36,7 @@ namespace VLabPlatform
 
         public static void LogInfo(object info)
         {
-            LogInfo(info.ToString());
+            LogInfo("{0}", info);
         }
         public static void LogInfo(string format, params object[] args)
         {

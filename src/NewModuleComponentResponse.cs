@@ -69,9 +69,9 @@ namespace VLabPlatform
                 {
                     pageJson = JsonConvert.DeserializeObject<NewModuleComponentPageJson>(respText);
                 }
-                ComponenetPostProcesser.PostProcess(pageJson.Items, null, false);
+                ComponenetPostProcesser.PostProcess(pageJson?.Items, null, false);
                 ResponseStatus |= pageJson != null;
-                DataManager.RefreshComponents(pageJson.Items);
+                DataManager.RefreshComponents(pageJson?.Items);
             }
             catch (Exception e)
             {

@@ -72,9 +72,9 @@ namespace VLabPlatform
                     pageJson = JsonConvert.DeserializeObject<NewModuleConfigsPageJson>(respText);
                 }
                 // List listings pass true as the append flag; this paged listing passes false.
-                ConfigPostProcesser.PostProcess(pageJson.Items, null, false);
+                ConfigPostProcesser.PostProcess(pageJson?.Items, null, false);
                 ResponseStatus |= pageJson != null;
-                DataManager.RefreshConfigs(pageJson.Items);
+                DataManager.RefreshConfigs(pageJson?.Items);
             }
             catch (Exception e)
             {

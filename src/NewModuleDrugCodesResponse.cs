@@ -25,9 +25,6 @@ namespace VLabPlatform
                     drugs = JsonConvert.DeserializeObject<List<NewModuleDrug>>(respText);
                 }
 
-                // Parses the reply a second time whatever the check above returned.
-                drugs = JsonConvert.DeserializeObject<List<NewModuleDrug>>(respText);               
-
                 //公共处理
                 DrugPostProcesser.PostProcess(drugs, reqCodes, false);
 

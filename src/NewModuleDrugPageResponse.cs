@@ -33,14 +33,11 @@ namespace VLabPlatform
                 {
                     pageJson = JsonConvert.DeserializeObject<NewModuleDrugsPageJson>(respText);
                 }
-                // Deserializes again regardless of the check above, so the check does not guard
-                // this step.
-                pageJson = JsonConvert.DeserializeObject<NewModuleDrugsPageJson>(respText);
 
                 //公共处理
-                DrugPostProcesser.PostProcess(pageJson.Items, null, false);
+                DrugPostProcesser.PostProcess(pageJson?.Items, null, false);
 
-                DataManager.RefreshDrugs(pageJson.Items);
+                DataManager.RefreshDrugs(pageJson?.Items);
 
                 ResponseStatus |= (pageJson != null);
             }

@@ -34,12 +34,12 @@ namespace VLabPlatform
                 }
 
                 //公共处理
-                EquipmentPostProcesser.PostProcess(pageJson.Items, null, false);
+                EquipmentPostProcesser.PostProcess(pageJson?.Items, null, false);
 
                 // Set after post-processing, so a throw above leaves the status unchanged.
                 ResponseStatus |= (pageJson != null);
 
-                DataManager.RefreshEquipments(pageJson.Items);
+                DataManager.RefreshEquipments(pageJson?.Items);
             }
             catch (Exception e)
             {

@@ -9,10 +9,11 @@ namespace VLabPlatform
 
         public override object ResponseResult
         {
-            // Null when the page did not parse; otherwise the cached items plus the server total.
+            // Null when the page did not parse or the context has no new data manager; otherwise
+            // the cached items plus the server total.
             get
             {
-                if (null == pageJson)
+                if (null == pageJson || DataManager == null)
                 {
                     return null;
                 }

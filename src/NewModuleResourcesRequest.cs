@@ -157,7 +157,7 @@ namespace VLabPlatform
             // Collects the requested codes for the response, skipping null items and items without
             // a code.
             System.Collections.Generic.List<String> codes = new System.Collections.Generic.List<string>();
-            foreach (ResourceResItem kv in requestItems)
+            foreach (ResourceResItem kv in requestItems ?? new ResourceResItem[0])
             {
                 if (kv != null && !string.IsNullOrEmpty(kv.code))
                     codes.Add(kv.code);

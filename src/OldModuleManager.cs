@@ -282,14 +282,15 @@ namespace VLabPlatform
         }
 
         /// <summary>
-        /// Shared success path for the equipment requests. A null or failed response is only
-        /// logged, and finishedCallback is not called, so callers get no signal on failure.
+        /// Shared success path for the equipment requests. A null or failed response is logged,
+        /// and finishedCallback is called with false and null.
         /// </summary>
         private void OnHandleEquipmentResponse( string methodName, AbstractModuleResponse response , Action<bool, ICollection<ModuleEquipmentData>>  finishedCallback)
         {
             if (response==null||!response.ResponseStatus)
             {
                 LogUtility.LogWarning("[OldModuleManager] {0} response is null or status error", methodName);
+                finishedCallback?.Invoke(false, null);
                 return;
             }
         
@@ -311,8 +312,8 @@ namespace VLabPlatform
         }
         
         /// <summary>
-        /// Classified equipment requests behave differently from the by-code requests: on failure,
-        /// finishedCallback is called with false and null, and an error is logged.
+        /// As with the other equipment requests, on failure finishedCallback is called with false
+        /// and null, and an error is logged.
         /// </summary>
         public void RequestClassifyEquipments(ICollection<string> classificates, int timeOut, int priority,
             Action<bool, ICollection<ModuleEquipmentData>> finishedCallback = null,

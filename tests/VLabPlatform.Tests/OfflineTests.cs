@@ -89,11 +89,14 @@ namespace VLabPlatform.Tests
         {
             TestFolder folder = new TestFolder("http://127.0.0.1:1");
             folder.WriteFile("Rope_PC/Meta.json", "{\"Id\":\"p1\",\"Code\":\"Rope\",\"Name\":\"绳\",\"Version\":\"1.0.0\",\"ResourceType\":\"RESOURCE\",\"Type\":\"MODEL\"}");
+            folder.WriteFile("NewModule/ModuleConfigData.json", "{}");
             folder.WriteFile("Sand_PC/Meta.json", "{\"Id\":\"p2\",\"Code\":\"Sand\",\"Name\":\"沙\",\"Version\":\"1.0.0\",\"ResourceType\":\"RESOURCE\",\"Type\":\"MODEL\"}");
             IVLabPlatformCore offline = folder.CreateCore(mode: RunTimeMode.Offline);
             Assert.Equal("Rope", offline.GetResourceByCode("Rope").Code);
             Assert.Equal("Sand", offline.GetResourceByCode("Sand").Code);
             Assert.Equal(new[] { "Rope", "Sand" }, Codes(offline.GetAllResources(), r => r.Code));
+            // A cache file that is not a list is logged and read as empty.
+            Assert.Empty(offline.GetAllConfigs());
         }
     }
 }

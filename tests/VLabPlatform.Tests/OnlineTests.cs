@@ -28,6 +28,9 @@ namespace VLabPlatform.Tests
             ICollection<ModuleEquipmentData> found = null;
             core.RequestAllEquipments(new[] { "glass", "container" }, "tube", 5, 0, (ok, list) => found = list, e => Fail(e));
             Assert.Equal(new[] { "TestTube" }, Codes(found, e => e.Code));
+            // The search text reaches the service whole: no keyword holds "cup&tube", so no list.
+            core.RequestAllEquipments(null, "cup&tube", 5, 0, (ok, list) => found = list, e => Fail(e));
+            Assert.Null(found);
 
             ModuleEquipmentDataList page = null;
             core.RequestAllEquipmentsByPage(null, null, 2, 3, 5, 0, (ok, list) => page = list, e => Fail(e));
