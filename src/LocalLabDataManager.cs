@@ -41,8 +41,8 @@ namespace VLabPlatform
                 }
             }
 
-            // A code found in two Meta.json files, in one root or across roots, makes
-            // Dictionary.Add throw and stops construction.
+            // A code found in two Meta.json files, in one root or across roots, keeps the one
+            // registered last.
             foreach (LocalModuleGenericMeta meta in theMetas)
             {
                 RegisterLocalMetaData(meta);
@@ -91,7 +91,7 @@ namespace VLabPlatform
 
             ModuleComponentData newCompData = new ModuleComponentData(new NewModuleComponentData(context, newComp));
             // Keyed by the meta code; the other registrations key by the wrapper's Code property.
-            componentDict.Add(meta.Code, newCompData);
+            componentDict[meta.Code] = newCompData;
         }
 
         private void RegisterAsEquipmentMeta(LocalModuleGenericMeta meta)
@@ -106,7 +106,7 @@ namespace VLabPlatform
             newEquip.Tags = meta.Tags;
 
             ModuleEquipmentData newEquipData = new ModuleEquipmentData(new NewModuleEquipmentData(context, newEquip));
-            equipCodeDict.Add(newEquipData.Code, newEquipData);
+            equipCodeDict[newEquipData.Code] = newEquipData;
         }
 
         private void RegisterAsDrugMeta(LocalModuleGenericMeta meta)
@@ -123,7 +123,7 @@ namespace VLabPlatform
             newDrug.Tags = meta.Tags;
 
             ModuleDrugData newDrugData = new ModuleDrugData(new NewModuleDrugData(context, newDrug));
-            drugDict.Add(newDrugData.Code, newDrugData);
+            drugDict[newDrugData.Code] = newDrugData;
         }
 
         private void RegisterAsInstallationMeta(LocalModuleGenericMeta meta)
@@ -138,7 +138,7 @@ namespace VLabPlatform
             newInstall.Tags = meta.Tags;
 
             ModuleInstallationData newInstallData = new ModuleInstallationData(new NewModuleInstallationData(context, newInstall));
-            installCodeDict.Add(newInstallData.Code, newInstallData);
+            installCodeDict[newInstallData.Code] = newInstallData;
         }
 
         private void RegisterAsConfigMeta(LocalModuleGenericMeta meta)
@@ -151,7 +151,7 @@ namespace VLabPlatform
             newCfg.PackageUrl = "Local";
 
             ModuleConfigData newCfgData = new ModuleConfigData(new NewModuleConfigData(context, newCfg));
-            configDict.Add(newCfgData.Code, newCfgData);
+            configDict[newCfgData.Code] = newCfgData;
         }
 
         private void RegisterAsResourceMeta(LocalModuleGenericMeta meta)
@@ -167,7 +167,7 @@ namespace VLabPlatform
             newRes.PackageUrl = "Local";
 
             ModuleResourceData newResData = new ModuleResourceData(new NewModuleResourceData(context, newRes));
-            resourceDict.Add(newResData.Code, newResData);
+            resourceDict[newResData.Code] = newResData;
         }
 
         private string ConvertToModuleCompType(string code, string type)

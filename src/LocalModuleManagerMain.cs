@@ -255,7 +255,7 @@ namespace VLabPlatform
             ModuleConfigData responseItem = GetConfigByCode(configCode);
 
             if (finishedCallback != null)
-                finishedCallback.Invoke(true, new List<ModuleConfigData>() { responseItem });
+                finishedCallback.Invoke(true, responseItem == null ? new List<ModuleConfigData>() : new List<ModuleConfigData>() { responseItem });
         }
 
         /// <summary>
@@ -1089,7 +1089,10 @@ namespace VLabPlatform
             {
                 AddOrUpdate(data, false);
             }
-            MarkDirty(datas.Count);
+            lock (_listMutex)
+            {
+                MarkDirty(datas.Count);
+            }
         }
 
         protected void MarkDirty(int count = 1)
@@ -1175,13 +1178,16 @@ namespace VLabPlatform
         {
             List<TData> res = new List<TData>(pageSize);
             int offset = pageIndex * pageSize;
-            if (offset < Datas.Count)
+            lock (_listMutex)
             {
-                res = Datas.GetRange(offset, Math.Min(pageSize, Datas.Count - offset));
-            }
-            else
-            {
-                res = new List<TData>();
+                if (offset < Datas.Count)
+                {
+                    res = Datas.GetRange(offset, Math.Min(pageSize, Datas.Count - offset));
+                }
+                else
+                {
+                    res = new List<TData>();
+                }
             }
             return res;
         }

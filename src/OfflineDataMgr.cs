@@ -178,8 +178,8 @@ namespace VLabPlatform
 
             foreach (var equip in GetAllEquipments())
             {
-                // Assumes every cached equipment has module data; a null ModuleData throws here.
-                var tags = equip.ModuleData.Tags;
+                // An equipment without module data has no tags and is skipped.
+                var tags = equip.ModuleData?.Tags;
 
                 // An item with fewer tags than requested cannot hold all of them, so it is skipped
                 // early.

@@ -74,6 +74,11 @@ namespace VLabPlatform
         /// </summary>
         public bool GetConfigedStrategyByCode(string code, out EVersionCompareStrategy Strategy)
         {
+            if (!bInit)
+            {
+                Initialize();
+            }
+
             IVersionCompareStategy compareStategy;
             if (this._Stategies != null && this._Stategies.TryGetValue(code, out compareStategy))
             {

@@ -47,7 +47,10 @@ namespace VLabPlatform.Tests
         [Fact]
         public void EachKindIsListed()
         {
-            IVLabPlatformCore core = LocalFolder().CreateCore(mode: RunTimeMode.Local);
+            TestFolder folder = LocalFolder();
+            // A second copy of a package under another folder is listed once.
+            folder.WriteFile("Old/Burner_PC/Meta.json", Meta("Burner", "酒精灯", "EQUIPMENT", ",\"Tags\":[\"heating\"]"));
+            IVLabPlatformCore core = folder.CreateCore(mode: RunTimeMode.Local);
 
             ICollection<ModuleEquipmentData> equips = null;
             core.RequestAllEquipments(null, null, 5, 0, (ok, l) => equips = l);
