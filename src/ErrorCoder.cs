@@ -9,40 +9,40 @@ namespace VLabPlatform
         /// </summary>
         public static ErrorCode ResolveErrorCode(int code)
         {
-            ErrorCode reskitStateCode = ErrorCode.Unknown;
+            ErrorCode errorCode = ErrorCode.Unknown;
 
             switch (code)
             {
                 case -1://未知错误
-                    reskitStateCode = ErrorCode.Unknown;
+                    errorCode = ErrorCode.Unknown;
                     break;
                 case 100://无权限
-                    reskitStateCode = ErrorCode.NoPermission;
+                    errorCode = ErrorCode.NoPermission;
                     break;
                 case 200://参数错误
-                    reskitStateCode = ErrorCode.ParamError;
+                    errorCode = ErrorCode.ParamError;
                     break;
                 case 201:
-                    reskitStateCode = ErrorCode.ParamInvalidArgs;
+                    errorCode = ErrorCode.ParamInvalidArgs;
                     break;
                 case 202:
-                    reskitStateCode = ErrorCode.ParamMaxNum;
+                    errorCode = ErrorCode.ParamMaxNum;
                     break;
                 case 203:
-                    reskitStateCode = ErrorCode.ParamMaxVersion;
+                    errorCode = ErrorCode.ParamMaxVersion;
                     break;
                 case 300://未登陆
-                    reskitStateCode = ErrorCode.NoLogined;
+                    errorCode = ErrorCode.NoLogined;
                     break;
                 // All three codes map to one network error.
                 case 400:
                 case 401:
                 case 402:
-                    reskitStateCode = ErrorCode.NetworkError;
+                    errorCode = ErrorCode.NetworkError;
                     break;
             }
 
-            return reskitStateCode;
+            return errorCode;
         }
     }
 }

@@ -15,7 +15,6 @@ namespace VLabPlatform
         public NMLanguagePkgListRequest(IVLabPlatContext context, int timeOut, int priority, ICollection<LanguageResItem> requestItems) : base(context, timeOut, priority)
         {
             this.requestItems = requestItems;
-            this.context = context;
         }
 
         public override string RequestUrl

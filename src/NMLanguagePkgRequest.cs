@@ -12,7 +12,6 @@ namespace VLabPlatform
         public NMLanguagePkgRequest(IVLabPlatContext context, int timeOut, int priority, LanguageResItem requestItem) : base(context, timeOut, priority)
         {
             this.requestItem = requestItem;
-            this.context = context;
         }
 
         /// <summary>

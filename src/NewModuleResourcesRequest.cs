@@ -135,9 +135,9 @@ namespace VLabPlatform
                     return string.Empty;
 
                 List<ResourcePkgItem> pkgItems = new List<ResourcePkgItem>();
-                foreach (ResourceResItem kv in requestItems)
+                foreach (ResourceResItem item in requestItems)
                 {
-                    pkgItems.Add(new ResourcePkgItem() { Code = kv.code, Version = kv.version });
+                    pkgItems.Add(new ResourcePkgItem() { Code = item.code, Version = item.version });
                 }
                 // Serializes to a JSON array of code and version pairs, one entry per requested
                 // item.
@@ -157,10 +157,10 @@ namespace VLabPlatform
             // Collects the requested codes for the response, skipping null items and items without
             // a code.
             System.Collections.Generic.List<String> codes = new System.Collections.Generic.List<string>();
-            foreach (ResourceResItem kv in requestItems ?? new ResourceResItem[0])
+            foreach (ResourceResItem item in requestItems ?? new ResourceResItem[0])
             {
-                if (kv != null && !string.IsNullOrEmpty(kv.code))
-                    codes.Add(kv.code);
+                if (item != null && !string.IsNullOrEmpty(item.code))
+                    codes.Add(item.code);
             }
             return new NewModuleResourceCodesVersionResponse(context, respStatus, respText, codes);
         }

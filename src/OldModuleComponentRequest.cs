@@ -7,10 +7,10 @@ namespace VLabPlatform
         /// <summary>
         /// Codes are comma-joined, e.g. {"a","b"} gives "a,b".
         /// </summary>
-        public OldModuleComponentRequest(IVLabPlatContext context, ICollection<string> componentIds, int timeOut, int priority): base(context, timeOut, priority)
+        public OldModuleComponentRequest(IVLabPlatContext context, ICollection<string> componentCodes, int timeOut, int priority): base(context, timeOut, priority)
         {
             AddParam("max_player_version", context.Config.PlayerVersion);
-            AddParam("codes", StringHelper.ConnectObjects(componentIds, ","));
+            AddParam("codes", StringHelper.ConnectObjects(componentCodes, ","));
         }
 
         /// <summary>

@@ -5,12 +5,12 @@ namespace VLabPlatform
     public class OldModuleEquipmentRequest: OldModuleRequest
     {
         /// <summary>
-        /// IDs are sent comma-joined under the "codes" key.
+        /// Codes are sent comma-joined under the "codes" key.
         /// </summary>
-        public OldModuleEquipmentRequest(IVLabPlatContext context, ICollection<string> equipTypeIDs, int timeOut, int priority) : base(context, timeOut, priority)
+        public OldModuleEquipmentRequest(IVLabPlatContext context, ICollection<string> equipCodes, int timeOut, int priority) : base(context, timeOut, priority)
         {
             AddParam("max_player_version", context.Config.PlayerVersion);
-            AddParam("codes", StringHelper.ConnectObjects(equipTypeIDs, ","));
+            AddParam("codes", StringHelper.ConnectObjects(equipCodes, ","));
         }
 
         public override AbstractModuleResponse ParseResponse(bool respStatus, string respText)
