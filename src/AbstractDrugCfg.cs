@@ -211,11 +211,6 @@ namespace VLabPlatform
                 dataV20.DrugName = v20.SrcCfg.Name;
                 dataV20.InstrumentCode = v20.SrcCfg.ContainerCode;
 
-                if (v20.SrcCfg.Ingredientes != null)
-                {
-                    int cnt = v20.SrcCfg.Ingredientes.Count;
-                }
-
                 return dataV20;
             }
             else if (this is NewModuleDrugCfgV21)

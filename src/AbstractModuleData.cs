@@ -67,7 +67,7 @@ namespace VLabPlatform
                     {
                         // Each entry carries the context and module code, unlike illustrations,
                         // which are built from the entry alone.
-                        theList.Add((IntroduceMetaData)new NMIntroduceMetaData(context, Code, meta));
+                        theList.Add(new NMIntroduceMetaData(context, Code, meta));
                     }
                     return theList;
                 }
@@ -102,7 +102,7 @@ namespace VLabPlatform
                     List<IllustrationMetaData> theList = new List<IllustrationMetaData>();
                     foreach (NMIllustrationMeta meta in list)
                     {
-                        theList.Add((IllustrationMetaData)new NMIllustrationMetaData(meta));
+                        theList.Add(new NMIllustrationMetaData(meta));
                     }
                     return theList;
                 }

@@ -65,15 +65,15 @@ namespace VLabPlatform
         /// </summary>
         internal override AbstractLanguagePkgMetaData ReadMetaData()
         {
-            string meatFileFullPath = string.Format("{0}/{1}.json", this.LanguagePath, this.context.Config.LanguageCode);
-            if (!File.Exists(meatFileFullPath))
+            string metaFileFullPath = string.Format("{0}/{1}.json", this.LanguagePath, this.context.Config.LanguageCode);
+            if (!File.Exists(metaFileFullPath))
             {
                 return null;
             }
 
             try
             {
-                string meta = FileReader.ReadStringFromFile(meatFileFullPath);
+                string meta = FileReader.ReadStringFromFile(metaFileFullPath);
                 Dictionary<string,string> dict = JsonConvert.DeserializeObject<Dictionary<string, string>>(meta);
                 if (dict != null)
                 {

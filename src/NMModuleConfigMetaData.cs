@@ -71,7 +71,6 @@ namespace VLabPlatform
          :base(context)
 		{
 			this.meta = meta;
-			this.context = context;
 		}
 
 		public override string Code

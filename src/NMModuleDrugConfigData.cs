@@ -99,21 +99,21 @@ namespace VLabPlatform
             return string.Empty;
 
          // Malformed JSON throws here, outside the try block, so it reaches the caller.
-         var settings = Newtonsoft.Json.JsonConvert.DeserializeObject<NewDrugCfgV20Trick>( drugCfgV20 );
-         if ( settings == null )
+         var drugCfg = Newtonsoft.Json.JsonConvert.DeserializeObject<NewDrugCfgV20Trick>( drugCfgV20 );
+         if ( drugCfg == null )
             return string.Empty;
 
-         if ( settings.Ingredientes == null || settings.Ingredientes.Count < 1 )
+         if ( drugCfg.Ingredientes == null || drugCfg.Ingredientes.Count < 1 )
             return string.Empty;
 
-         var item = settings.Ingredientes[ 0 ];
+         var item = drugCfg.Ingredientes[ 0 ];
          var dd = new DrugData();
          // Each numeric field that fails to parse is logged and left at its default, and
          // conversion continues, so one bad field does not lose the whole drug.
          try
          {
-            dd.DrugABName = settings.Code;
-            dd.DrugName = settings.Name;
+            dd.DrugABName = drugCfg.Code;
+            dd.DrugName = drugCfg.Name;
             dd.Formula = item.Formula;
             dd.DependenceABName = item.DependencyCode;
             // The variable i is reused for every int parse; each field is assigned only when its
@@ -133,7 +133,7 @@ namespace VLabPlatform
             else
                LogUtility.LogError( "[NewDrugCfgSrcHelper] Fail to Parse InstrumnetId in {0}.", item.Code );
             // The container code comes from the drug level, not from the ingredient.
-            dd.InstrumentCode = settings.ContainerCode;
+            dd.InstrumentCode = drugCfg.ContainerCode;
             dd.PutInstrument = item.PutInstrument;
             if ( int.TryParse( item.ContainerType, out i ) )
                dd.InstrumnetType = i;
@@ -180,12 +180,12 @@ namespace VLabPlatform
 
             // When the drug is already known locally, its metadata name overrides the name taken
             // from the source.
-            var dept = context.DataManager.GetDrugByCode( dd.DrugABName );
-            if ( dept != null )
+            var drug = context.DataManager.GetDrugByCode( dd.DrugABName );
+            if ( drug != null )
             {
-               if ( dept.MetaData != null )
+               if ( drug.MetaData != null )
                {
-                  dd.Name = dept.MetaData.Name;
+                  dd.Name = drug.MetaData.Name;
                }
             }
 
@@ -195,7 +195,7 @@ namespace VLabPlatform
          }
          catch ( Exception ex )
          {
-            LogUtility.LogError( "[NewDrugCfgSrcHelper] Translate {0}'s ingredient exception: {1}", settings.Code, ex.Message );
+            LogUtility.LogError( "[NewDrugCfgSrcHelper] Translate {0}'s ingredient exception: {1}", drugCfg.Code, ex.Message );
             return string.Empty;
          }
       }

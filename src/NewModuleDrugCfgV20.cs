@@ -105,9 +105,9 @@ namespace VLabPlatform
                 if (this.srcCfg.Ingredientes != null && this.srcCfg.Ingredientes.Count >0 
                     && !string.IsNullOrEmpty(this.srcCfg.Ingredientes[0].UnitType))
                 {
-                    int amount = 0;
-                    Int32.TryParse(this.srcCfg.Ingredientes[0].UnitType, out amount);
-                    return amount;
+                    int unitType = 0;
+                    Int32.TryParse(this.srcCfg.Ingredientes[0].UnitType, out unitType);
+                    return unitType;
                 }
                 return 1;
             }

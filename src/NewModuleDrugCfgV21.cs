@@ -88,9 +88,9 @@ namespace VLabPlatform
             {
                 if (this.srcCfg.Attribute != null && !string.IsNullOrEmpty(this.srcCfg.Attribute.UnitType))
                 {
-                    int amount = 0;
-                    Int32.TryParse(this.srcCfg.Attribute.UnitType, out amount);
-                    return amount;
+                    int unitType = 0;
+                    Int32.TryParse(this.srcCfg.Attribute.UnitType, out unitType);
+                    return unitType;
                 }
                 return 1;
             }

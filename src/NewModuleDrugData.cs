@@ -14,7 +14,7 @@ namespace VLabPlatform
     {
         NewModuleDrug drug;
 
-        List<AbstractDependency> dependentcies;
+        List<AbstractDependency> dependencies;
 
         public NewModuleDrugData(IVLabPlatContext context, NewModuleDrug drug) :base(context)
         {
@@ -130,15 +130,15 @@ namespace VLabPlatform
         public override List<AbstractDependency> Dependencies
         {
             get {
-                if (this.dependentcies == null && drug.Dependencies != null)
+                if (this.dependencies == null && drug.Dependencies != null)
                 {
-                    this.dependentcies = new List<AbstractDependency>();
+                    this.dependencies = new List<AbstractDependency>();
                     foreach (var item in drug.Dependencies)
                     {
-                        this.dependentcies.Add(new NewModuleDependency(item));
+                        this.dependencies.Add(new NewModuleDependency(item));
                     }
                 }
-                return this.dependentcies;
+                return this.dependencies;
             }
         }
 
@@ -255,15 +255,14 @@ namespace VLabPlatform
         /// </summary>
         internal AbstractDrugMetaData ReadModuleMetaData()
         {
-            bool useBoolReadLanguageData = false;
+            bool useLanguagePkgName = false;
             if (!File.Exists(MetaFilePath))
             {
                 return null;
             }
             try
             {
-                string filePath = MetaFilePath;
-                string meta = FileReader.ReadStringFromFile(filePath);
+                string meta = FileReader.ReadStringFromFile(MetaFilePath);
                 NewModuleDrugMeta result = JsonConvert.DeserializeObject<NewModuleDrugMeta>(meta);
                 NewModuleDrugCfg cfg = null;
                 if (result != null)
@@ -283,7 +282,7 @@ namespace VLabPlatform
                             dataJsonFile = string.Format("{0}/Data.json", UnpackPath);
                             // The flag is set only on fallback. The name is then patched from the
                             // language pack, because the base file is untranslated.
-                            useBoolReadLanguageData = true;
+                            useLanguagePkgName = true;
                         }
 
                     }
@@ -300,7 +299,7 @@ namespace VLabPlatform
                             version = (string)drugData["ModelVersion"];
                         }
 
-                        if (useBoolReadLanguageData)
+                        if (useLanguagePkgName)
                         { 
                             string transObjName = Localization.TranslateForDrug(this.context, this.drug.Code, "ObjName");
                             if (!transObjName.Equals("ObjName"))//说明已经完成该名称的翻译,使用翻译结果

@@ -201,9 +201,9 @@ namespace VLabPlatform
 
                 // Candidates are tried in this order, and the first file that exists wins. Codes
                 // are lower-cased in the file names.
-                string cache1 = string.Format("{0}/resource/resource.ab", unpackPath);
-                if (File.Exists(cache1))
-                    return cache1;
+                string resourceAbPath = string.Format("{0}/resource/resource.ab", unpackPath);
+                if (File.Exists(resourceAbPath))
+                    return resourceAbPath;
 
                 #endregion
 
@@ -211,17 +211,17 @@ namespace VLabPlatform
 
                 // The second try names the bundle after this equipment's Code. For example,
                 // "IC555" looks for "resource/ic555.assetbundle".
-                string cache2 = string.Format("{0}/resource/{1}.assetbundle", unpackPath, Code.ToLower());
-                if (File.Exists(cache2))
-                    return cache2;
+                string codeBundlePath = string.Format("{0}/resource/{1}.assetbundle", unpackPath, Code.ToLower());
+                if (File.Exists(codeBundlePath))
+                    return codeBundlePath;
 
                 #endregion
 
                 #region search resource/[ResourceCode].assetbundle
 
-                string cache3 = string.Format("{0}/resource/{1}.assetbundle", unpackPath, rCode.ToLower());
-                if (File.Exists(cache3))
-                    return cache3;
+                string resourceBundlePath = string.Format("{0}/resource/{1}.assetbundle", unpackPath, rCode.ToLower());
+                if (File.Exists(resourceBundlePath))
+                    return resourceBundlePath;
 
                 #endregion
 
@@ -229,8 +229,8 @@ namespace VLabPlatform
 
                 // The last candidate is returned even if the file does not exist, so callers
                 // cannot assume the returned path exists.
-                string cache4 = string.Format("{0}/AssetBundle/{1}.assetbundle", unpackPath, rCode.ToLower());
-                return cache4;
+                string assetBundlePath = string.Format("{0}/AssetBundle/{1}.assetbundle", unpackPath, rCode.ToLower());
+                return assetBundlePath;
 
                 #endregion
             }

@@ -108,7 +108,7 @@ namespace VLabPlatform
             }
             catch (Exception ex)
             {
-                LogUtility.LogError("[NewModuleEquipmentData] ReadMetaData exception: {0}\r\n{1}", ex.Message, ex.StackTrace);
+                LogUtility.LogError("[NewModuleInstallationData] ReadMetaData exception: {0}\r\n{1}", ex.Message, ex.StackTrace);
             }
 
             return null;

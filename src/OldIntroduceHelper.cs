@@ -31,14 +31,14 @@ namespace VLabPlatform
                 XmlNode subject = item as XmlNode;
                 // Every Subject needs a name attribute; if it is missing, this throws a
                 // NullReferenceException.
-                string tmpName = IntroduceNames.CorrectName(subject.Attributes["name"].Value.ToString());
-                int tmpType = IntroduceNames.MappingToTypeID(tmpName);
+                string subjectName = IntroduceNames.CorrectName(subject.Attributes["name"].Value);
+                int typeId = IntroduceNames.MappingToTypeID(subjectName);
 
                 OMIntroduceMeta metaContent = new OMIntroduceMeta()
                 {
-                    Id = tmpType,
-                    Name = tmpName,
-                    TypeId = tmpType,
+                    Id = typeId,
+                    Name = subjectName,
+                    TypeId = typeId,
                 };
 
                 if (subject.HasChildNodes)
@@ -53,7 +53,7 @@ namespace VLabPlatform
                         {
                             XmlNode node = content as XmlNode;
                             // Each Content node needs a data attribute, otherwise this throws.
-                            strContent += node.Attributes["data"].Value.ToString();
+                            strContent += node.Attributes["data"].Value;
                         }
                         metaContent.Content = strContent;
                     }

@@ -80,8 +80,8 @@ namespace VLabPlatform
                 if (cmpMeta == null)
                     return null;
 
-                OldModuleComponentMetaData component = new OldModuleComponentMetaData(this.context, cmpMeta);
-                return component.Dependencies;
+                OldModuleComponentMetaData metaData = new OldModuleComponentMetaData(this.context, cmpMeta);
+                return metaData.Dependencies;
             }
         }
 

@@ -113,8 +113,8 @@ namespace VLabPlatform
                 if (drugMeta == null)
                     return null;
 
-                OldModuleDrugMetaData drug = new OldModuleDrugMetaData(this.context, drugMeta);
-                return drug.Dependencies;
+                OldModuleDrugMetaData metaData = new OldModuleDrugMetaData(this.context, drugMeta);
+                return metaData.Dependencies;
             }
         }
 
@@ -138,7 +138,7 @@ namespace VLabPlatform
             }
             catch (System.Exception e)
             {
-                LogUtility.LogError("[OldModuleComponentData] ReadMetaData exception: {0}\r\n{1}", e.Message, e.StackTrace);
+                LogUtility.LogError("[OldModuleDrugData] ReadMetaData exception: {0}\r\n{1}", e.Message, e.StackTrace);
             }
 
             return null;

@@ -147,7 +147,7 @@ namespace VLabPlatform
             }
             catch (Exception e)
             {
-                LogUtility.LogError("[OldEquipmentModuleData] ReadMetaData exception: {0}\r\n{1}",e.Message, e.StackTrace);
+                LogUtility.LogError("[OldModuleEquipmentData] ReadMetaData exception: {0}\r\n{1}",e.Message, e.StackTrace);
                 return null;
             }
         }
