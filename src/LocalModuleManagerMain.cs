@@ -1130,14 +1130,14 @@ namespace VLabPlatform
             }
             try
             {
-                JsonSerializerSettings jsetting = new JsonSerializerSettings();
-                jsetting.Formatting = Formatting.Indented;
-                jsetting.TypeNameHandling = TypeNameHandling.Auto;
-                jsetting.ContractResolver = new PropsIgnoreContractResolver();
+                JsonSerializerSettings settings = new JsonSerializerSettings();
+                settings.Formatting = Formatting.Indented;
+                settings.TypeNameHandling = TypeNameHandling.Auto;
+                settings.ContractResolver = new PropsIgnoreContractResolver();
                 string content = File.ReadAllText(_cachePath);
                 lock (_listMutex)
                 {
-                    _datas = JsonConvert.DeserializeObject<List<TData>>(content, jsetting);
+                    _datas = JsonConvert.DeserializeObject<List<TData>>(content, settings);
                     EstimateDatas(_datas);
                 }
             }
@@ -1151,14 +1151,14 @@ namespace VLabPlatform
         {
             try
             {
-                JsonSerializerSettings jsetting = new JsonSerializerSettings();
-                jsetting.Formatting = Formatting.Indented;
-                jsetting.TypeNameHandling = TypeNameHandling.Auto;
-                jsetting.ContractResolver = new PropsIgnoreContractResolver();
+                JsonSerializerSettings settings = new JsonSerializerSettings();
+                settings.Formatting = Formatting.Indented;
+                settings.TypeNameHandling = TypeNameHandling.Auto;
+                settings.ContractResolver = new PropsIgnoreContractResolver();
                 lock (_listMutex)
                 {
                     EstimateDatas(_datas);
-                    string jsonData = JsonConvert.SerializeObject(_datas, jsetting);
+                    string jsonData = JsonConvert.SerializeObject(_datas, settings);
                     File.WriteAllText(_cachePath, jsonData);
                     RevokeDirty();
                 }

@@ -109,11 +109,11 @@ namespace VLabPlatform
             configDict[configCode] = configData;
 
             // This cast is not checked. If the metadata is not a NewModuleConfigMetaData,
-            // config101 is null and the next line throws after the entry has already been added to
+            // configMeta is null and the next line throws after the entry has already been added to
             // configDict.
-            NewModuleConfigMetaData config101 = configData.MetaData as NewModuleConfigMetaData;
-            config.Name = config101.Name;
-            config.Id = config101.Id;
+            NewModuleConfigMetaData configMeta = configData.MetaData as NewModuleConfigMetaData;
+            config.Name = configMeta.Name;
+            config.Id = configMeta.Id;
 
             return configData;
         }
@@ -373,11 +373,11 @@ namespace VLabPlatform
                 return null;
             }
             // As with configs, this cast is not checked and runs after the entry is stored.
-            NewModuleDrugMetaData drug101 = drugData.MetaData as NewModuleDrugMetaData;
-            drug.Name = drug101.Name;
+            NewModuleDrugMetaData drugMeta = drugData.MetaData as NewModuleDrugMetaData;
+            drug.Name = drugMeta.Name;
             // This shares the metadata's tag list, so a later Tags.Add on this drug also changes
             // the metadata's list.
-            drug.Tags = drug101.Tags;
+            drug.Tags = drugMeta.Tags;
             return drugData;
         }
 
@@ -802,8 +802,8 @@ namespace VLabPlatform
             }
             componentDict[compCode] = compData;
             // This cast is not checked and runs after the entry is stored.
-            NewModuleComponentMetaData comp101 = compData.MetaData as NewModuleComponentMetaData;
-            comp.Name = comp101.Name;
+            NewModuleComponentMetaData compMeta = compData.MetaData as NewModuleComponentMetaData;
+            comp.Name = compMeta.Name;
             
             return compData;
         }
@@ -906,14 +906,14 @@ namespace VLabPlatform
                 // cannot contain all of it, assuming no duplicate requests. For example, the
                 // request {"a","b"} matches the tags {"a","b","c"} but not {"a"}.
                 if (listTag != null && listTag.Count > 0 && listTag.Count >= classificates.Count) {
-                    bool used = true;
+                    bool containsAll = true;
                     foreach (string s in classificates) {
                         if (!listTag.Contains(s)) {
-                            used = false;
+                            containsAll = false;
                             break;
                         }
                     }
-                    if (used) {
+                    if (containsAll) {
                         retList.Add(data);
                     }
                 }
@@ -1055,10 +1055,10 @@ namespace VLabPlatform
             // As elsewhere, the entry is stored before the fields are copied from the metadata.
             // The cast is not checked.
             equipCodeDict[equip.Code] = equipData;
-            NewModuleEquipmentMetaData equip101 = equipData.MetaData as NewModuleEquipmentMetaData;
-            equip.Version = equip101.Version;
-            equip.Name = equip101.Name;
-            equip.Tags = equip101.Tags;
+            NewModuleEquipmentMetaData equipMeta = equipData.MetaData as NewModuleEquipmentMetaData;
+            equip.Version = equipMeta.Version;
+            equip.Name = equipMeta.Name;
+            equip.Tags = equipMeta.Tags;
 
             return equipData;
         }
@@ -1345,8 +1345,8 @@ namespace VLabPlatform
                 return null;
             }
 
-            NewModuleResourceMetaData res101 = resData.MetaData as NewModuleResourceMetaData;
-            res.Version = res101.Version;
+            NewModuleResourceMetaData resMeta = resData.MetaData as NewModuleResourceMetaData;
+            res.Version = resMeta.Version;
 
             // Resources are stored only after the version is copied, the reverse of the order used
             // for configs, drugs and components.

@@ -118,9 +118,9 @@ namespace VLabPlatform
                 errorMessage = "request config codes is empty of null.";
                 return null;
             }
-            if(configCodes.Count > 100000)
+            if(configCodes.Count > ModuleConstants.MaxCodeCount)
             {
-                errorMessage = string.Format("request config codes's count is more than: {0}", 100000);
+                errorMessage = string.Format("request config codes's count is more than: {0}", ModuleConstants.MaxCodeCount);
                 return null;
             }
             NewModuleRequest request;
@@ -238,9 +238,9 @@ namespace VLabPlatform
                 errorMessage = "request drug codes is empty of null.";
                 return null;
             }
-            if (drugCodes.Count > 100000)
+            if (drugCodes.Count > ModuleConstants.MaxCodeCount)
             {
-                errorMessage = string.Format("request drug codes's count is more than: {0}", 100000);
+                errorMessage = string.Format("request drug codes's count is more than: {0}", ModuleConstants.MaxCodeCount);
                 return null;
             }
             NewModuleRequest request;
@@ -404,9 +404,9 @@ namespace VLabPlatform
             }
             // The 100000 cap counts items left after filtering. For example, 100002 items with 3
             // invalid ones leave 99999 and pass.
-            if (tempItems.Count > 100000)
+            if (tempItems.Count > ModuleConstants.MaxCodeCount)
             {
-                errorMessage = string.Format("request language packages's count is more than: {0}", 100000);
+                errorMessage = string.Format("request language packages's count is more than: {0}", ModuleConstants.MaxCodeCount);
                 return null;
             }
             // The request is built from the filtered copy, so later changes to the caller's
@@ -555,9 +555,9 @@ namespace VLabPlatform
                 errorMessage = "request component codes is empty of null.";
                 return null;
             }
-            if (compCodes.Count > 100000)
+            if (compCodes.Count > ModuleConstants.MaxCodeCount)
             {
-                errorMessage = string.Format("request component codes's count is more than: {0}", 100000);
+                errorMessage = string.Format("request component codes's count is more than: {0}", ModuleConstants.MaxCodeCount);
                 return null;
             }
             NewModuleRequest request;
@@ -704,9 +704,9 @@ namespace VLabPlatform
                 errorMessage = "request equipment codes is empty of null.";
                 return null;
             }
-            if (equipCodes.Count > 100000)
+            if (equipCodes.Count > ModuleConstants.MaxCodeCount)
             {
-                errorMessage = string.Format("request equipment codes's count is more than: {0}", 100000);
+                errorMessage = string.Format("request equipment codes's count is more than: {0}", ModuleConstants.MaxCodeCount);
                 return null;
             }
             NewModuleRequest request;
@@ -802,9 +802,9 @@ namespace VLabPlatform
                 errorMessage = "request installation codes is empty of null.";
                 return null;
             }
-            if (installCodes.Count > 100000)
+            if (installCodes.Count > ModuleConstants.MaxCodeCount)
             {
-                errorMessage = string.Format("request installation codes's count is more than: {0}", 100000);
+                errorMessage = string.Format("request installation codes's count is more than: {0}", ModuleConstants.MaxCodeCount);
                 return null;
             }
             NewModuleRequest request;
@@ -949,9 +949,9 @@ namespace VLabPlatform
                 errorMessage = "request resource codes is empty or null.";
                 return null;
             }
-            if(resCodes.Count > 100000)
+            if(resCodes.Count > ModuleConstants.MaxCodeCount)
             {
-                errorMessage = string.Format("request resource codes's count is more than {0}", 100000);
+                errorMessage = string.Format("request resource codes's count is more than {0}", ModuleConstants.MaxCodeCount);
                 return null;
             }
             NewModuleRequest request;
@@ -984,8 +984,7 @@ namespace VLabPlatform
                 errorMessage = "request resource version is empty or null.";
                 return null;
             }
-            NewModuleRequest request = new NewModuleResourceCodeVersionRequest(this, resCode, version, timeOut, priority);
-            return request;
+            return new NewModuleResourceCodeVersionRequest(this, resCode, version, timeOut, priority);
         }
 
         /// <summary>
@@ -999,8 +998,7 @@ namespace VLabPlatform
                 errorMessage = "request resource items is empty or null.";
                 return null;
             }
-            NewModuleRequest request = new NewModuleResourceCodesVersionRequest(this, requestItems, timeOut, priority);
-            return request;
+            return new NewModuleResourceCodesVersionRequest(this, requestItems, timeOut, priority);
         }
 
         #endregion

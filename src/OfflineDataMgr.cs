@@ -417,35 +417,35 @@ namespace VLabPlatform
 
             // The metadata file must exist in the bundled package before any resource object is
             // built.
-            var resDataDir = AbstractModuleMetaData.GetMetaFilePath(context, resCode, null);
+            var metaFilePath = AbstractModuleMetaData.GetMetaFilePath(context, resCode, null);
 
             // 如果资源不在sdk资源包中，返回
-            if (!File.Exists(resDataDir))
+            if (!File.Exists(metaFilePath))
                 return null;
 
             var res = new NewModuleResource()
             {
                 Code = resCode,
             };
-            var mres = new ModuleResourceData(new NewModuleResourceData(context, res));
+            var resData = new ModuleResourceData(new NewModuleResourceData(context, res));
 
             // 检查元数据
-            if (mres.MetaData == null || !(mres.MetaData is NewModuleResourceMetaData))
+            if (resData.MetaData == null || !(resData.MetaData is NewModuleResourceMetaData))
                 return null;
 
             // 检查类型是否正确
-            if (mres.MetaData.ResourceType != "RESOURCE")
+            if (resData.MetaData.ResourceType != "RESOURCE")
                 return null;
 
             // 补全资源索引字段
-            NewModuleResourceMetaData meta = mres.MetaData as NewModuleResourceMetaData;
+            NewModuleResourceMetaData meta = resData.MetaData as NewModuleResourceMetaData;
             // The id and version are copied from the metadata so the cached index entry is complete.
             res.Id = meta.Id;
             res.Version = meta.Version;
 
-            OfflineResCache.Instance.AddOrUpdate(mres, true);
+            OfflineResCache.Instance.AddOrUpdate(resData, true);
 
-            return mres;
+            return resData;
         }
 
         public ICollection<ModuleResourceData> GetResourcesByCodes(ICollection<string> resCodes)

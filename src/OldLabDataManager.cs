@@ -521,8 +521,8 @@ namespace VLabPlatform
                 }
                 else
                 {
-                    ModuleEquipmentData eData = new ModuleEquipmentData(newData);
-                    this.equipDict[newData.Code] = eData;
+                    ModuleEquipmentData equipData = new ModuleEquipmentData(newData);
+                    this.equipDict[newData.Code] = equipData;
                 }
             }
         }

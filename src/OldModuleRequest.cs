@@ -8,7 +8,7 @@ namespace VLabPlatform
         /// </summary>
         protected OldModuleRequest(IVLabPlatContext context, int timeOut, int priority) : base(context, timeOut, priority)
         {
-            AddParam("terminal", PlatformInfo.OldModulePlatfomCode);
+            AddParam("terminal", PlatformInfo.OldModulePlatformCode);
             AddParam("statuses", ServiceStatus);
         }
 

@@ -10,7 +10,7 @@ namespace VLabPlatform
             get { return NewModulePlatformCode; }
         }
 
-        public static string OldModulePlatfomCode
+        public static string OldModulePlatformCode
         {
             get { return GetOldPlatformCode(); }
         }

@@ -50,14 +50,14 @@ namespace VLabPlatform
             int[] result = new int[strings.Length];
             for (int i = 0; i < strings.Length; i++)
             {
-                int tmpVar = 0;
+                int value = 0;
                 // An unparsable part is logged and stored as 0, so the array keeps one slot per
                 // part and callers cannot tell a bad value from a real zero.
-                if (!int.TryParse(strings[i], out tmpVar))
+                if (!int.TryParse(strings[i], out value))
                 {
                     LogUtility.LogError("[StringHelper] unrecognized int string:{0}", strings[i]);
                 }
-                result[i] = tmpVar;
+                result[i] = value;
             }
             return result;
         }
@@ -83,14 +83,14 @@ namespace VLabPlatform
             double[] result = new double[strings.Length];
             for (int i = 0; i < strings.Length; i++)
             {
-                double tmpVar = 0;
+                double value = 0;
                 // Parsing follows the current culture, so a decimal comma or point may be read
                 // differently between machines.
-                if (!double.TryParse(strings[i], out tmpVar))
+                if (!double.TryParse(strings[i], out value))
                 {
                     LogUtility.LogError("[StringHelper] unrecognized double string:{0}", strings[i]);
                 }
-                result[i] = tmpVar;
+                result[i] = value;
             }
             return result;
         }

@@ -33,11 +33,11 @@ namespace VLabPlatform
 
             if (localVersion == remoteVersion)
             {
-                int localResleaseNum = 0;
+                int localReleaseNum = 0;
                 int remoteReleaseNum = 0;
-                int.TryParse(localReleaseNumber, out localResleaseNum);
+                int.TryParse(localReleaseNumber, out localReleaseNum);
                 int.TryParse(remoteReleaseNumber, out remoteReleaseNum);
-                return remoteReleaseNum > localResleaseNum;
+                return remoteReleaseNum > localReleaseNum;
             }
             else
             {

@@ -23,10 +23,10 @@ namespace VLabPlatform
                 Initialize();
             }
 
-            IVersionCompareStategy compareStategy;
-            if (_Stategies != null && _Stategies.TryGetValue(code, out compareStategy))
+            IVersionCompareStategy compareStrategy;
+            if (_Strategies != null && _Strategies.TryGetValue(code, out compareStrategy))
             {
-                return compareStategy.IsNeedUpdate(localVersion, localReleaseNumber, remoteVersion, remoteReleaseNumber);
+                return compareStrategy.IsNeedUpdate(localVersion, localReleaseNumber, remoteVersion, remoteReleaseNumber);
             }
 
             return _defaultStrategy.IsNeedUpdate(localVersion, localReleaseNumber, remoteVersion, remoteReleaseNumber);
@@ -79,10 +79,10 @@ namespace VLabPlatform
                 Initialize();
             }
 
-            IVersionCompareStategy compareStategy;
-            if (this._Stategies != null && this._Stategies.TryGetValue(code, out compareStategy))
+            IVersionCompareStategy compareStrategy;
+            if (this._Strategies != null && this._Strategies.TryGetValue(code, out compareStrategy))
             {
-                Strategy = compareStategy.Strategy;
+                Strategy = compareStrategy.Strategy;
                 return true;
             }
 
@@ -96,7 +96,7 @@ namespace VLabPlatform
 
         private VersionCompareConfig _VersionCompareConfig;
 
-        private Dictionary<string, IVersionCompareStategy> _Stategies;
+        private Dictionary<string, IVersionCompareStategy> _Strategies;
 
         private IVersionCompareStategy _defaultStrategy = new UseLargeVersionStrategy();
 
@@ -112,13 +112,13 @@ namespace VLabPlatform
             {
                 switch (entity.Strategy)
                 {
-                    case 0:
+                    case (int)EVersionCompareStrategy.NoUpdate:
                         Add(entity.Code, EVersionCompareStrategy.NoUpdate);
                         break;
-                    case 1:
+                    case (int)EVersionCompareStrategy.UseLarge:
                         Add(entity.Code, EVersionCompareStrategy.UseLarge);
                         break;
-                    case 2:
+                    case (int)EVersionCompareStrategy.UseRemote:
                         Add(entity.Code, EVersionCompareStrategy.UseRemote);
                         break;
                     // An unknown strategy number throws and aborts the loop; the caller catches
@@ -132,35 +132,35 @@ namespace VLabPlatform
         /// <summary>
         /// A duplicate code replaces the earlier strategy, so the last entry wins.
         /// </summary>
-        internal void Add(string code, EVersionCompareStrategy Stategy)
+        internal void Add(string code, EVersionCompareStrategy strategyType)
         {
-            IVersionCompareStategy stategy = null;
-            switch (Stategy)
+            IVersionCompareStategy strategy = null;
+            switch (strategyType)
             {
                 case EVersionCompareStrategy.NoUpdate:
-                    stategy = new NoUpdateStragety();
+                    strategy = new NoUpdateStragety();
                     break;
                 case EVersionCompareStrategy.UseLarge:
-                    stategy = new UseLargeVersionStrategy();
+                    strategy = new UseLargeVersionStrategy();
                     break;
                 case EVersionCompareStrategy.UseRemote:
-                    stategy = new UseRemoteVersionStrategy();
+                    strategy = new UseRemoteVersionStrategy();
                     break;
                 default:
                     throw new ArgumentException("[VersionCompareManager] Stategy invalid");
             }
 
-            if (this._Stategies == null)
+            if (this._Strategies == null)
             {
-                this._Stategies = new Dictionary<string, IVersionCompareStategy>();
+                this._Strategies = new Dictionary<string, IVersionCompareStategy>();
             }
-            if (this._Stategies.ContainsKey(code))
+            if (this._Strategies.ContainsKey(code))
             {
-                this._Stategies[code] = stategy;
+                this._Strategies[code] = strategy;
             }
             else
             {
-                this._Stategies.Add(code, stategy);
+                this._Strategies.Add(code, strategy);
             }
         }
 
