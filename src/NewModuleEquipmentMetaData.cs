@@ -229,8 +229,7 @@ namespace VLabPlatform
 
                 // The last candidate is returned even if the file does not exist, so callers
                 // cannot assume the returned path exists.
-                string assetBundlePath = string.Format("{0}/AssetBundle/{1}.assetbundle", unpackPath, rCode.ToLower());
-                return assetBundlePath;
+                return string.Format("{0}/AssetBundle/{1}.assetbundle", unpackPath, rCode.ToLower());
 
                 #endregion
             }
